@@ -1,0 +1,26 @@
+using Syncfusion.UI.Xaml.Charts;
+using Syncfusion.UI.Xaml.ProgressBar;
+using System.Windows;
+using System.Windows.Controls;
+using SWATPlusToolbox.modules;
+using static SWATPlusToolbox.modules.helper;
+
+namespace SWATPlusToolbox.views.controls
+{
+    /// <summary>
+    /// Interaction logic for automaticSectionCharts.xaml
+    /// </summary>
+    public partial class automaticSectionCharts : UserControl
+    {
+        /// <summary>
+        /// Holds the time-series, parameter and duration-curve charts; series are filled from
+        /// elsewhere through their names.
+        /// </summary>
+        public automaticSectionCharts()
+        {
+            InitializeComponent();
+        }
+    }
+
+
+}
