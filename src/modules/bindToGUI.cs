@@ -13,7 +13,6 @@ using settings = SWATPlusToolbox.modules.settings;
 using System.Windows.Controls;
 using SWATPlusToolbox.modules.algorithms;
 using System.Windows.Media;
-using SWATPlusToolbox.views.calibration_settings_views;
 using System.Windows.Controls.Primitives;
 
 namespace SWATPlusToolbox.modules;

@@ -1,5 +1,3 @@
-using SWATPlusToolbox.bindings;
-using SWATPlusToolbox.forms;
 using Syncfusion.UI.Xaml.Charts;
 using System;
 using System.Linq;

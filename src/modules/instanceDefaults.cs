@@ -1,4 +1,4 @@
-using SWATPlusToolbox.dataStructures;
+using SWATPlusToolbox.modules.dataStructures;
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;

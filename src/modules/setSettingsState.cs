@@ -1,4 +1,4 @@
-using SWATPlusToolbox.dataStructures;
+using SWATPlusToolbox.modules.dataStructures;
 using System.Windows;
 
 namespace SWATPlusToolbox.modules

@@ -16,8 +16,7 @@ using Newtonsoft.Json;
 using System.Linq;
 using System.Runtime.Intrinsics.X86;
 using System.Collections.ObjectModel;
-using static SWATPlusToolbox.reportFunctions.output_reports;
-using SWATPlusToolbox.dataStructures;
+using SWATPlusToolbox.modules.dataStructures;
 
 namespace SWATPlusToolbox.modules
 {

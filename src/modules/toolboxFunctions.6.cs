@@ -20,12 +20,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
-using static SWATPlusToolbox.loadAndSetFunctions;
-using static SWATPlusToolbox.mapFunctions;
-using static SWATPlusToolbox.plotFunctions;
-using static SWATPlusToolbox.resultsFunctions;
-using static SWATPlusToolbox.runModel;
-using static SWATPlusToolbox.writeFunctions;
 using Path = System.IO.Path;
 
 namespace SWATPlusToolbox.modules

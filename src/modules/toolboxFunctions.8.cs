@@ -1,9 +1,9 @@
 using System;
 using System.IO;
-using dataStructures;
+using SWATPlusToolbox.modules.dataStructures;
 using System.Diagnostics;
 using System.Threading.Tasks;
-using static SWATPlusToolbox.globals;    // access global vars
+using static SWATPlusToolbox.modules.globals;    // access global vars
 using System.Windows.Controls.Primitives;
 using System.Text.RegularExpressions;
 using System.Collections.ObjectModel;
@@ -16,7 +16,6 @@ using NetTopologySuite.Features;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;
 using System.Linq;
-using modules;
 using System.Windows.Threading;
 using DbfDataReader;
 using Syncfusion.UI.Xaml.Maps;
@@ -378,8 +377,8 @@ namespace SWATPlusToolbox.modules
 
 
                         // in sensitivity, calibration auto, or uncertainty, if currently manual or running swat+ does not show anything
-                        if (window.uiSensitivityAnalysis.ui_sensitivity_run_swat_button_text.Text == "Stop SWAT+\n" || window.uiCalibration.uiCalibrationAuto.ui_autocalibration_run_swat_button_text.Text == "Stop Optimization\n" ||
-                            window.uiCalibration.uiCalibrationAuto.ui_autocalibration_run_swat_button_text.Text.StartsWith("Evaluation") || window.uiUncertainty.ui_uncertainty_run_swat_button_text.Text == "Stop Uncertainty\n"
+                        if (window.uiSensitivityAnalysis.ui_sensitivity_run_swat_button_text.Text == "Stop SWAT+\n" || window.uiCalibration.uiCalibrationAutomatic.ui_autocalibration_run_swat_button_text.Text == "Stop Optimization\n" ||
+                            window.uiCalibration.uiCalibrationAutomatic.ui_autocalibration_run_swat_button_text.Text.StartsWith("Evaluation") || window.uiUncertainty.ui_uncertainty_run_swat_button_text.Text == "Stop Uncertainty\n"
                             || window.uiAutoCalibrationRun.Visibility == Visibility.Visible)
                         {
                             return;
@@ -398,8 +397,8 @@ namespace SWATPlusToolbox.modules
                         ButtonProgressAssist.SetValue(window.uiRunSWAT.ui_run_model_run_swat_plus, window.current_year);
 
                         // in sensitivity, calibration auto, or uncertainty, if currently manual or running swat+ does not show anything
-                        if (window.uiSensitivityAnalysis.ui_sensitivity_run_swat_button_text.Text == "Stop SWAT+\n" || window.uiCalibration.uiCalibrationAuto.ui_autocalibration_run_swat_button_text.Text == "Stop Optimization\n" ||
-                            window.uiCalibration.uiCalibrationAuto.ui_autocalibration_run_swat_button_text.Text.StartsWith("Evaluation") || window.uiUncertainty.ui_uncertainty_run_swat_button_text.Text == "Stop Uncertainty\n" ||
+                        if (window.uiSensitivityAnalysis.ui_sensitivity_run_swat_button_text.Text == "Stop SWAT+\n" || window.uiCalibration.uiCalibrationAutomatic.ui_autocalibration_run_swat_button_text.Text == "Stop Optimization\n" ||
+                            window.uiCalibration.uiCalibrationAutomatic.ui_autocalibration_run_swat_button_text.Text.StartsWith("Evaluation") || window.uiUncertainty.ui_uncertainty_run_swat_button_text.Text == "Stop Uncertainty\n" ||
                             window.uiAutoCalibrationRun.Visibility == Visibility.Visible)
                         {
                             return;
@@ -471,8 +470,8 @@ namespace SWATPlusToolbox.modules
                         window.current_date = current_date;
 
                         // if currently running sensitivity or uncertainty, do not update value for manual, auto calibration, or run swat+
-                        if (window.uiSensitivityAnalysis.ui_sensitivity_run_swat_button_text.Text == "Stop SWAT+\n" || window.uiCalibration.uiCalibrationAuto.ui_autocalibration_run_swat_button_text.Text == "Stop Optimization\n" ||
-                            window.uiCalibration.uiCalibrationAuto.ui_autocalibration_run_swat_button_text.Text.StartsWith("Evaluation") || window.uiUncertainty.ui_uncertainty_run_swat_button_text.Text == "Stop Uncertainty\n"
+                        if (window.uiSensitivityAnalysis.ui_sensitivity_run_swat_button_text.Text == "Stop SWAT+\n" || window.uiCalibration.uiCalibrationAutomatic.ui_autocalibration_run_swat_button_text.Text == "Stop Optimization\n" ||
+                            window.uiCalibration.uiCalibrationAutomatic.ui_autocalibration_run_swat_button_text.Text.StartsWith("Evaluation") || window.uiUncertainty.ui_uncertainty_run_swat_button_text.Text == "Stop Uncertainty\n"
                             || window.uiAutoCalibrationRun.Visibility == Visibility.Visible)
                         {
                             return;

@@ -1,4 +1,4 @@
-using SWATPlusToolbox.dataStructures;
+using SWATPlusToolbox.modules.dataStructures;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Threading;
@@ -6,7 +6,7 @@ using Syncfusion.UI.Xaml.Charts;
 
 namespace SWATPlusToolbox.modules.algorithms
 {
-    internal class progressUpdater
+    internal partial class progressUpdater
     {
         /// <summary>
         /// Called from calibration worker threads; one call appends one objective value for one

@@ -1,4 +1,3 @@
-using SWATPlusToolbox.SWATPlus_Toolbox;
 using Syncfusion.UI.Xaml.ProgressBar;
 using System;
 using System.Linq;

@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using Syncfusion.UI.Xaml.Chart;
 using Syncfusion.UI.Xaml.ProgressBar;
 using System;
 using System.Windows;

@@ -1,11 +1,8 @@
 using SWATPlusToolbox.views.pages.managementControls;
-using SWATPlusToolbox.views.windows;
 using System.Windows;
 using System.Windows.Controls;
 using SWATPlusToolbox.modules;
-using SWATPlusToolbox.modules.Parameters;
 using SWATPlusToolbox.modules.dataStructures;
-using SWATPlusToolbox.modules.createProject;
 using SWATPlusToolbox.views.controls;
 using System.Windows.Media.Animation;
 using Microsoft.Data.Sqlite;

@@ -16,7 +16,7 @@ using DbfDataReader;
 using MaterialDesignThemes.Wpf;
 using SWATPlusToolbox.modules;
 using static SWATPlusToolbox.modules.settings;
-using static SWATPlusToolbox.modules.dataStructures;
+using SWATPlusToolbox.modules.dataStructures;
 using static SWATPlusToolbox.modules.toolboxFunctions;
 using static SWATPlusToolbox.modules.bindToGUI;
 

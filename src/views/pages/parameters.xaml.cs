@@ -12,7 +12,7 @@ using System.Windows.Media;
 using MaterialDesignThemes.Wpf;
 using Syncfusion.UI.Xaml.Maps;
 using SWATPlusToolbox.modules;
-using static SWATPlusToolbox.modules.dataStructures;
+using SWATPlusToolbox.modules.dataStructures;
 
 namespace SWATPlusToolbox.views.pages
 {

@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using static SWATPlusToolbox.modules.dataStructures;
+using SWATPlusToolbox.modules.dataStructures;
 
 namespace SWATPlusToolbox.views.pages
 {

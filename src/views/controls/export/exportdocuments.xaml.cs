@@ -11,7 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Drawing;
 using Newtonsoft.Json;
-using static SWATPlusToolbox.modules.dataStructures;
+using SWATPlusToolbox.modules.dataStructures;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using HorizontalAlignment = Syncfusion.DocIO.DLS.HorizontalAlignment;

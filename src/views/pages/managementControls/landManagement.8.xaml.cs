@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using static SWATPlusToolbox.modules.bindToGUI;
-using static SWATPlusToolbox.modules.dataStructures;
+using SWATPlusToolbox.modules.dataStructures;
 using static SWATPlusToolbox.modules.toolboxFunctions;
 
 namespace SWATPlusToolbox.views.pages.managementControls;

@@ -1,5 +1,4 @@
 using MaterialDesignThemes.Wpf;
-using SWATPlusToolbox.Properties;
 using SWATPlusToolbox.modules;
 using SWATPlusToolbox.modules.dataStructures;
 using SWATPlusToolbox.views.controls;
