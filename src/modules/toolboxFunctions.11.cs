@@ -15,16 +15,12 @@ using System.Windows;
 using System.Windows.Controls;
 using nrml = SWATPlusToolbox.modules.netRunMethods;
 using SWATPlusToolbox.modules.dataStructures;
-using static SWATPlusToolbox.modules.dataIO;
 using static SWATPlusToolbox.modules.settings;
 using Utils = SWATPlusToolbox.modules.toolboxFunctions;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using static SWATPlusToolbox.modules.instanceDefaults;
 using System.Windows.Threading;
-using static SWATPlusToolbox.modules.instanceControls;
-using static SWATPlusToolbox.modules.InteractiveMenu;
-using static SWATPlusToolbox.modules.InteractiveMapExtensions;
 
 namespace SWATPlusToolbox.modules
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using SWATPlusToolbox.views.controls;
-using static SWATPlusToolbox.modules.helper;
 using Syncfusion.UI.Xaml.ProgressBar;
 
 namespace SWATPlusToolbox.views.controls

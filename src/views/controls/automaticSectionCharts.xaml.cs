@@ -3,7 +3,6 @@ using Syncfusion.UI.Xaml.ProgressBar;
 using System.Windows;
 using System.Windows.Controls;
 using SWATPlusToolbox.modules;
-using static SWATPlusToolbox.modules.helper;
 
 namespace SWATPlusToolbox.views.controls
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shell;
 using SWATPlusToolbox.modules;
-using static SWATPlusToolbox.modules.helper;
 
 namespace SWATPlusToolbox.views.controls
 {

@@ -145,6 +145,16 @@ namespace SWATPlusToolbox.views.controls
             });
         }
 
+        /// <summary>
+        /// Recolours what the palette does not reach: the window background, dark when darkMode is
+        /// true.
+        /// </summary>
+        private void themeElements(bool darkMode)
+        {
+            var mainWindow = (MainWindow)Application.Current.MainWindow;
+            mainWindow.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString(darkMode ? settings.darkFullBackground : settings.lightFullBackground));
+        }
+
         private void updateHeaderColour(System.Windows.Controls.DataGridTextColumn column, string foregroundColor, System.Windows.TextAlignment alignment = System.Windows.TextAlignment.Center)
         {
             // Basing the new style on the application's default header style keeps the theme's

@@ -3,7 +3,6 @@ using Microsoft.Win32;
 using Newtonsoft.Json;
 using SWATPlusToolbox.modules;
 using SWATPlusToolbox.views.controls;
-using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -14,6 +13,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using SWATPlusToolbox.modules.dataStructures;
+using dataStructures = SWATPlusToolbox.modules.dataStructures;
 
 namespace SWATPlusToolbox.views.pages
 {

@@ -1,5 +1,4 @@
 using ICSharpCode.SharpZipLib.Core;
-using Syncfusion.SfBusyIndicator.WPF;
 using Syncfusion.UI.Xaml.Charts;
 using SWATPlusToolbox.modules;
 using SWATPlusToolbox.modules.dataStructures;

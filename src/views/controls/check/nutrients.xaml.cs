@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using System.Windows.Media.Imaging;
-using static SWATPlusToolbox.modules.extensionMethods;
 using System.Drawing.Imaging;
 using Image = System.Drawing.Image;
 using Color = System.Drawing.Color;

@@ -5,13 +5,11 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Color = System.Windows.Media.Color;
 using UserControl = System.Windows.Controls.UserControl;
-using static SWATPlusToolbox.modules.globals;
 using static SWATPlusToolbox.modules.settings;
 using SWATPlusToolbox.modules.dataStructures;
 using Syncfusion.UI.Xaml.Charts;
 using Label = System.Windows.Controls.Label;
 using static SWATPlusToolbox.modules.toolboxFunctions;
-using static SWATPlusToolbox.modules.uiFunctions;
 
 namespace SWATPlusToolbox.views.controls.check
 {

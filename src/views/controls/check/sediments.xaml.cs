@@ -7,8 +7,6 @@ using Color = System.Windows.Media.Color;
 using Image = System.Drawing.Image;
 using System.Windows.Media;
 using UserControl = System.Windows.Controls.UserControl;
-using static SWATPlusToolbox.modules.uiFunctions;
-using static SWATPlusToolbox.modules.globals;
 using static SWATPlusToolbox.modules.toolboxFunctions;
 using SWATPlusToolbox.modules;
 using SWATPlusToolbox.modules.dataStructures;

@@ -15,7 +15,6 @@ using System.Diagnostics;
 using Button = System.Windows.Controls.Button;
 using Label = System.Windows.Controls.Label;
 using MaterialDesignThemes.Wpf;
-using Syncfusion.Windows.Tools.Controls;
 
 namespace SWATPlusToolbox.views.controls.export
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SWATPlusToolbox.modules;
+using dataStructures = SWATPlusToolbox.modules.dataStructures;
 using System.Windows;
 
 namespace SWATPlusToolbox.views.pages.managementControls
