@@ -1,3 +1,4 @@
+using System;
 using DbfDataReader;
 using Microsoft.Data.Sqlite;
 using NetTopologySuite.Features;

@@ -348,6 +348,9 @@ namespace SWATPlusToolbox.modules
                     window.uiCalibration.uiCalibrationManual.ui_calibration_manual_run_icon.Kind = PackIconKind.PlayCircleOutline;
                     window.uiCalibration.uiCalibrationManual.ui_calibration_manual_run_swat_button_text.Text = "Run SWAT+";
                     window.uiCalibration.uiCalibrationManual.ui_calibration_manual_run_swat_plus.ToolTip = "Run SWAT+ with current parameters";
+
+                    // read the run's average annual output into the model check pages
+                    loadModelCheckResults();
                 }
             });
         }

@@ -292,4 +292,11 @@ namespace SWATPlusToolbox.modules.dataStructures
         public string Col4 { get; set; }
         public string Col5 { get; set; }
     }
+
+    /// <summary>
+    /// An entry of the month list that GetMonthsAndYearsWithLabels builds; it reads no member.
+    /// </summary>
+    public class MonthlyData
+    {
+    }
 }

@@ -162,7 +162,7 @@ namespace SWATPlusToolbox.views.pages
                     }
                     else
                     {
-                        ref_observed_ts = toolboxFunctions.extract_time_series_and_save(obs.observed_variable, obs.object_type, obs.number.ToString(), obs.timestep, tmpPrj, outputsDir + "\\" + obs.chart_name + ".txt", calibration: true);
+                        ref_observed_ts = toolboxFunctions.extract_time_series_and_save(obs.observed_variable, obs.object_type, obs.number.ToString(), obs.timestep, tmpPrj, outputsDir + "\\" + obs.chart_name + ".txt", saveFile: true);
                     }
                     // Only charts that already have plot data get reference values. A chart built
                     // later will not have them until this method runs again.
@@ -838,7 +838,7 @@ namespace SWATPlusToolbox.views.pages
                     // Asks before overwriting, because applying a set replaces the current
                     // parameters with no undo.
                     string option = toolboxFunctions.showInfoDialog("Loading the selected parameter set will overwrite the current parameters in the scenario. Do you want to proceed?",
-                        "Confirm Parameter Set Load", "warning", "yesno", minWidth: 300);
+                        "Confirm Parameter Set Load", "warning", "yesno", width: 300);
                     if (option == "yes")
                     {
                         // Applies a deep clone, so editing the current parameters afterward does

@@ -65,7 +65,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
 
             // The theme is read from the main window toggle button; IsChecked.Value throws if the
             // toggle is left in its indeterminate state.
-            bool darkMode = ((MainWindow)Application.Current.Dispatcher.Invoke(new Func<MainWindow>(() => Application.Current.MainWindow))).
+            bool darkMode = ((MainWindow)Application.Current.Dispatcher.Invoke(new Func<MainWindow>(() => (MainWindow)Application.Current.MainWindow))).
                     uiNavigationArea.uiToggleButton.IsChecked.Value;
             string baseBackgroundColour = settings.lightFullBackground;
 

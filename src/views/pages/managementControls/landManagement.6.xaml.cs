@@ -1,3 +1,4 @@
+using System;
 using MaterialDesignThemes.Wpf;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Maps;

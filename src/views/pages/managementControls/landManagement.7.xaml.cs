@@ -5,6 +5,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using DataGridTextColumn = System.Windows.Controls.DataGridTextColumn;
 
 namespace SWATPlusToolbox.views.pages.managementControls
 {

@@ -973,7 +973,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
                     ("Attention!", "Change the reservoir release decision table?",
                     "This action will assign to the selected decision table, '"
                     + selectedDecisionTable + "' as the release table for '" + selectedReservoir + "' Do you want to proceed?",
-                    buttons, "question", addCloseXbutton: true);
+                    buttons, "question");
 
                 dialog.ShowDialog();
                 if (dialog.Yes == true)
