@@ -248,7 +248,7 @@ namespace SWATPlusToolbox.modules
                     foreach (string key in mainWindowInstance.reservoirs.Keys)
                     {
                         dataStructures.reservoir reservoirObject = mainWindowInstance.reservoirs[key];
-                        reservoir_file += ($"{reservoirObject.id.ToString().PadLeft(8)}  {reservoirObject.name.PadRight(18)} {reservoirObject.gis_id.ToString().PadLeft(7)} {reservoirObject.area_ps.ToString().PadLeft(15)} {reservoirObject.lat.ToString().PadLeft(15)} {reservoirObject.lon.ToString().PadLeft(15)} {reservoirObject.elev.ToString().PadLeft(15)} {reservoirObject.res.ToString().PadLeft(9)} {reservoirObject.wst.PadLeft(17)} {reservoirObject.cst.ToString().PadLeft(9)} {reservoirObject.ovfl.ToString().PadLeft(9)} {reservoirObject.rule.ToString().PadLeft(9)} {reservoirObject.out_tot.ToString().PadLeft(9)} ");
+                        reservoir_file += ($"{reservoirObject.id.ToString().PadLeft(8)}  {reservoirObject.name.PadRight(18)} {reservoirObject.gis_id.ToString().PadLeft(7)} {reservoirObject.area.ToString().PadLeft(15)} {reservoirObject.lat.ToString().PadLeft(15)} {reservoirObject.lon.ToString().PadLeft(15)} {reservoirObject.elev.ToString().PadLeft(15)} {reservoirObject.res.ToString().PadLeft(9)} {reservoirObject.wst.PadLeft(17)} {reservoirObject.cst.ToString().PadLeft(9)} {reservoirObject.ovfl.ToString().PadLeft(9)} {reservoirObject.rule.ToString().PadLeft(9)} {reservoirObject.out_tot.ToString().PadLeft(9)} ");
                         // Each outflow object is appended to the reservoir's own line, so a line
                         // grows by four columns per outflow.
                         foreach (dataStructures.outObj outObj in reservoirObject.outObj)
@@ -591,6 +591,8 @@ namespace SWATPlusToolbox.modules
                 // The channel count is the sum of the lcha and cha columns.
                 modelOverview.channelsCount = int.Parse(values[mainWindowInstance.countIndexing["lcha"]]) + int.Parse(values[mainWindowInstance.countIndexing["cha"]]);
                 modelOverview.pmpCount = int.Parse(values[mainWindowInstance.countIndexing["pmp"]]);
+                modelOverview.recCount = int.Parse(values[mainWindowInstance.countIndexing["rec"]]);
+                modelOverview.excoCount = int.Parse(values[mainWindowInstance.countIndexing["exco"]]);
 
             });
             return modelOverview;

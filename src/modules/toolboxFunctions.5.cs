@@ -130,7 +130,7 @@ namespace SWATPlusToolbox.modules
                         var file_path = pick_save_path("Comma Separated|*.csv", "Export Timeseries", "Export", default_name);
                         // A cancelled dialog skips writing, but the extracted series is still
                         // returned.
-                        if (file_path == null)
+                        if (string.IsNullOrEmpty(file_path))
                         {
                             return;
                         }
@@ -212,7 +212,8 @@ namespace SWATPlusToolbox.modules
         /// <summary>
         /// Returns the projected finish time and the remaining span. current_count is used as a
         /// percentage complete, so elapsed time is scaled by 100 / current_count, truncated to a
-        /// whole number. For example, 25% done after 60 s gives 4 * 60 = 240 s. eta_array must not
+        /// whole number. For example, 25% done after 60 s gives 4 * 60 = 240 s in all, finishing 240 s
+        /// after start_time with 180 s remaining. eta_array must not
         /// be empty, because Average throws on an empty sequence.
         /// </summary>
         public static (DateTime, TimeSpan) get_eta(ObservableCollection<TimeSpan> eta_array, double current_count,
@@ -225,8 +226,8 @@ namespace SWATPlusToolbox.modules
             //figure how longs among of time remains
             var should_take_time_span = TimeSpan.FromSeconds((long)(100 / current_count) * (now_time - start_time).TotalSeconds);
 
-            //get the estimate time where the process will be finished
-            var should_finish_by = now_time.Add(should_take_time_span);
+            //get the estimate time where the process will be finished, counted from its start
+            var should_finish_by = start_time.Add(should_take_time_span);
             var run_time_est = should_finish_by - now_time;
 
             return (should_finish_by, run_time_est);

@@ -187,7 +187,7 @@ namespace SWATPlusToolbox.modules
                 entry.yield = checkValue(pw, pwIndexing, "yield");
                 entry.residue = checkValue(pw, pwIndexing, "residue");
                 entry.pplnt = checkValue(pw, pwIndexing, "pplnt");
-                entry.nplt = checkValue(pw, pwIndexing, "nplnt");
+                entry.nplt = checkValue(pw, pwIndexing, "nplt");
                 entry.strsw = checkValue(pw, pwIndexing, "strsw");
                 entry.strsa = checkValue(pw, pwIndexing, "strsa");
                 entry.strstmp = checkValue(pw, pwIndexing, "strstmp");

@@ -127,7 +127,7 @@ namespace SWATPlusToolbox.modules
         /// <summary>
         /// The nearest ancestor of child in the visual tree that is a T, or null.
         /// </summary>
-        public static T FindParent<T>(DependencyObject child) where T : DependencyObject
+        public static T FindParent<T>(DependencyObject child) where T : class
         {
             while (child != null && child is not T)
             {
@@ -140,7 +140,7 @@ namespace SWATPlusToolbox.modules
         /// <summary>
         /// The first descendant of parent in the visual tree (depth first) that is a T, or null.
         /// </summary>
-        public static T findVisualChild<T>(DependencyObject parent) where T : DependencyObject
+        public static T findVisualChild<T>(DependencyObject parent) where T : class
         {
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
             {

@@ -50,7 +50,7 @@ namespace SWATPlusToolbox.views.controls.export {
             // Called from the button handler, this runs synchronously.
             Application.Current.Dispatcher.Invoke((Action)(() => {
                 MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
-                WordDocument doc = createWordDocument(modules.settings.AppBaseDirectory + @"\assets\icons\headerData.spthd");
+                WordDocument doc = toolboxFunctions.createWordDocument(modules.settings.AppBaseDirectory + @"\assets\icons\headerData.spthd");
 
                 modules.settings.programConstants constants = modules.settings.currentConstants;
 

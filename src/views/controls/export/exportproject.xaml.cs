@@ -45,7 +45,7 @@ namespace SWATPlusToolbox.views.controls.export
                 // The project check comes after the confirmation, so the user is asked to confirm
                 // even when nothing is open.
                 MainWindow windowReference = (MainWindow)Application.Current.MainWindow;
-                if (windowReference.current_project == null)
+                if (windowReference.current_project.project_name == null)
                 {
                     infoDialog information = new() { Height = 200, Width = 380 };
                     ObservableCollection<string> textButtons = new() { "Ok" };

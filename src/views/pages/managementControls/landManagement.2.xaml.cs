@@ -208,7 +208,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
                             action.mon = mon;
                             // Fallback strings are stored as written when nothing is selected in
                             // the combo box.
-                            action.operation = opType ?? "mull";
+                            action.operation = opType ?? "null";
                             action.opObject = opData1 ?? "null";
                             action.opMethod = opData2 ?? "null";
                             action.opAmount = op_data3;
@@ -256,7 +256,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
 
                     action.day = day;
                     action.mon = mon;
-                    action.operation = opType ?? "mull";
+                    action.operation = opType ?? "null";
                     action.opObject = opData1 ?? "null";
                     action.opMethod = opData2 ?? "null";
                     action.opAmount = op_data3;

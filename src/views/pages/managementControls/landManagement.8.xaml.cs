@@ -13,7 +13,7 @@ namespace SWATPlusToolbox.views.pages.managementControls;
 public partial class landManagement : UserControl
 {
     // Delegate implementation to purge decision tables
-    private void purgeDecisionTables()
+    internal void purgeDecisionTables()
     {
         // build list of decision tables in use
         MainWindow mainInstance = (MainWindow)Application.Current.MainWindow;

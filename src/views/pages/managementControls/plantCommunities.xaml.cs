@@ -169,7 +169,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
                 // a failsafe to make sure there isn't already a plant of this name
                 if (mainWindow.plantCommunities.ContainsKey(plantCommunityName)) { return; }
 
-                mainWindow.plantCommunities.Add(plantCommunityName, new dataStructures.plantCommunity());
+                mainWindow.plantCommunities.Add(plantCommunityName, new dataStructures.plantCommunity { pcom_name = plantCommunityName, rot_yr_ini = int.Parse(uiNewPlantCommunityRotYrIni.Text) });
                 
                 //update plant communities dropdown
                 uiAvailablePlantCommunities.ItemsSource = null;

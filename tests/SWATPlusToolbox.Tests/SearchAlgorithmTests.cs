@@ -1,0 +1,54 @@
+using System.Collections.ObjectModel;
+using SWATPlusToolbox.modules.algorithms;
+using SWATPlusToolbox.modules.dataStructures;
+using Xunit;
+
+namespace SWATPlusToolbox.Tests;
+
+/// <summary>
+/// The automatic calibration's searches, driven on an objective computed here: an NSE-like score that is
+/// 1 at (3, -2) within bounds [-10, 10].
+/// </summary>
+public class SearchAlgorithmTests
+{
+    private static ObservableCollection<parameter> parameters() => new()
+    {
+        new parameter { name = "a", minimum = -10, maximum = 10 },
+        new parameter { name = "b", minimum = -10, maximum = 10 },
+    };
+
+    private static double score(double[] x) => 1 - (Math.Pow(x[0] - 3, 2) + Math.Pow(x[1] + 2, 2)) / 50;
+
+    private static void improves(searchAlgorithm search)
+    {
+        search.run(score);
+        double first = search.history.First().score;
+        Assert.True(search.bestScore > first, $"{search.GetType().Name}: {first} -> {search.bestScore}");
+        Assert.True(search.bestScore > 0.9, $"{search.GetType().Name}: {search.bestScore}");
+        Assert.All(search.bestValues, v => Assert.InRange(v, -10, 10));
+    }
+
+    [Fact]
+    public void dds_improves_the_score() =>
+        improves(new ddsSearch(parameters(), new dds_options { iterations = 60, initialSearchBatch = 2, initialSolutionProbability = 1, finalSolutionProbability = 0.2 }, true, 2, 7));
+
+    [Fact]
+    public void dream_improves_the_score() =>
+        improves(new dreamSearch(parameters(), new dream_options { max_repetitions = 60, nCr = 3, delta = 1, eps = 0.01, convergence_limit = 1.2, runs_after_convergence = 10 }, true, 4, 7));
+
+    [Fact]
+    public void calsi_improves_the_score_and_narrows_the_ranges()
+    {
+        var pars = parameters();
+        improves(new calsiSearch(pars, new calsi_options { iterations = 6, batchSize = 20, rangeRefineThreshold = 5, rangeExpansionFactor = 0.1, globalSize = 4 }, true, 2, 7));
+        Assert.True(pars[0].adj_maximum - pars[0].adj_minimum < 20);
+    }
+
+    [Fact]
+    public void a_minimised_objective_is_searched_downwards()
+    {
+        var search = new ddsSearch(parameters(), new dds_options { iterations = 40, initialSearchBatch = 2, initialSolutionProbability = 1, finalSolutionProbability = 0.2 }, false, 1, 3);
+        search.run(x => Math.Abs(x[0] - 3) + Math.Abs(x[1] + 2));
+        Assert.True(search.bestScore < search.history.First().score);
+    }
+}
