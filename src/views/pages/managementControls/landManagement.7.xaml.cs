@@ -69,9 +69,9 @@ namespace SWATPlusToolbox.views.pages.managementControls
         /// The delete column's buttons and a left-click handler on the grid itself both act on this
         /// grid. A click on a delete button can therefore also reach the details handler.
         /// </summary>
-        internal DataGrid uiScheduleDecisionTables = new();
-        internal DataGridTextColumn uiNameColumn = new();
-        internal DataGridTextColumn uiTypeColumn = new();
+        internal DataGrid uiScheduleDecisionTables = new() { AutoGenerateColumns = false };
+        internal DataGridTextColumn uiNameColumn = new() { Header = "name", Binding = new System.Windows.Data.Binding("name") };
+        internal DataGridTextColumn uiTypeColumn = new() { Header = "type", Binding = new System.Windows.Data.Binding("type") };
         internal DataGridTemplateColumn uiScheduleDeleteOperationScheduleButtonColumn = new();
         internal ComboBox uiAttachableDecisionTables = new();
         internal PackIcon uiPlusIcon2 = new();
@@ -83,9 +83,9 @@ namespace SWATPlusToolbox.views.pages.managementControls
         internal Button uiSaveDTLButton = new();
         internal PackIcon uiContentSaveIcon2 = new();
         internal Expander decisionTableExpanderEdit = new();
-        internal DataGrid uiAvailableDecisionTables = new();
-        internal DataGridTextColumn uiNameColumn2 = new();
-        internal DataGridTextColumn uiTypeColumn2 = new();
+        internal DataGrid uiAvailableDecisionTables = new() { AutoGenerateColumns = false };
+        internal DataGridTextColumn uiNameColumn2 = new() { Header = "name", Binding = new System.Windows.Data.Binding("name") };
+        internal DataGridTextColumn uiTypeColumn2 = new() { Header = "type", Binding = new System.Windows.Data.Binding("type") };
         internal DataGridTemplateColumn uiDecisionTableDeleteButtonColumn = new();
         /// <summary>
         /// These five rows are added in this order after an auto-height row 0, so they become rows
@@ -97,24 +97,24 @@ namespace SWATPlusToolbox.views.pages.managementControls
         internal RowDefinition uiDecisionTableShowEditSection = new();
         internal RowDefinition uiLandManagementEditSection = new();
         internal RowDefinition uiDetailSentenceSection = new();
-        internal DataGrid uiOperationSchedule = new();
-        internal DataGridTextColumn uiOperationColumn = new();
-        internal DataGridTextColumn uiMonthColumn = new();
-        internal DataGridTextColumn uiDayColumn = new();
-        internal DataGridTextColumn uiHeatUnitsColumn = new();
-        internal DataGridTextColumn uiOpObjectColumn = new();
-        internal DataGridTextColumn uiOpMethodColumn = new();
-        internal DataGridTextColumn uiOpAmountColumn = new();
+        internal DataGrid uiOperationSchedule = new() { AutoGenerateColumns = false };
+        internal DataGridTextColumn uiOperationColumn = new() { Header = "Operation", Binding = new System.Windows.Data.Binding("op_typ") };
+        internal DataGridTextColumn uiMonthColumn = new() { Header = "Month", Binding = new System.Windows.Data.Binding("mon") };
+        internal DataGridTextColumn uiDayColumn = new() { Header = "Day", Binding = new System.Windows.Data.Binding("day") };
+        internal DataGridTextColumn uiHeatUnitsColumn = new() { Header = "Heat Units", Binding = new System.Windows.Data.Binding("hu_sch") };
+        internal DataGridTextColumn uiOpObjectColumn = new() { Header = "Object", Binding = new System.Windows.Data.Binding("op_data1") };
+        internal DataGridTextColumn uiOpMethodColumn = new() { Header = "Method", Binding = new System.Windows.Data.Binding("op_data2") };
+        internal DataGridTextColumn uiOpAmountColumn = new() { Header = "Amount", Binding = new System.Windows.Data.Binding("op_data3") };
         internal DataGridTemplateColumn uiEditDTLButtonColumn = new();
         internal DataGridTemplateColumn uiScheduleDeleteDTLButtonColumn = new();
         internal PackIcon uiPlusIcon4 = new();
         internal TextBlock uiOperationText = new();
         internal TabControl uiManagementDecisionTableViewEditTabs = new();
         internal Grid uDTLDetailsGroup = new();
-        internal DataGrid uiDTLs = new();
-        internal DataGridTextColumn uiDTLPrefixColumn = new();
+        internal DataGrid uiDTLs = new() { AutoGenerateColumns = false };
+        internal DataGridTextColumn uiDTLPrefixColumn = new() { Binding = new System.Windows.Data.Binding("prefix") };
         internal TextBlock uiDTLNameHeader = new();
-        internal DataGridTextColumn uiDTLSuffixColumn = new();
+        internal DataGridTextColumn uiDTLSuffixColumn = new() { Binding = new System.Windows.Data.Binding("suffix") };
         internal ScrollViewer uiClickedCellDetailsVisibilityGroup = new();
         internal TextBlock uiIfText = new();
         internal TextBlock uiConditionsBlock = new();
@@ -125,15 +125,15 @@ namespace SWATPlusToolbox.views.pages.managementControls
         /// Both MouseLeftButtonDown and MouseDown run editSelectedCondition, so a single left click
         /// can call it twice. The handler should tolerate repeated calls.
         /// </summary>
-        internal DataGrid uiDTLConditions = new();
-        internal DataGridTextColumn uiDTLPrefixColumn2 = new();
+        internal DataGrid uiDTLConditions = new() { AutoGenerateColumns = false };
+        internal DataGridTextColumn uiDTLPrefixColumn2 = new() { Binding = new System.Windows.Data.Binding("prefix") };
         internal TextBlock uiDTLNameHeaderEditor = new();
-        internal DataGridTextColumn uiDTLSuffixColumn2 = new();
+        internal DataGridTextColumn uiDTLSuffixColumn2 = new() { Binding = new System.Windows.Data.Binding("suffix") };
         internal DataGridTemplateColumn uiEditScheduleDTLButtonColumn2 = new();
         internal DataGridTemplateColumn uiDeleteDTLButtonColumn = new();
-        internal DataGrid uiDTLActions = new();
-        internal DataGridTextColumn uiDTLPrefixColumn3 = new();
-        internal DataGridTextColumn uiDTLSuffixColumn3 = new();
+        internal DataGrid uiDTLActions = new() { AutoGenerateColumns = false };
+        internal DataGridTextColumn uiDTLPrefixColumn3 = new() { Binding = new System.Windows.Data.Binding("prefix") };
+        internal DataGridTextColumn uiDTLSuffixColumn3 = new() { Binding = new System.Windows.Data.Binding("suffix") };
         internal DataGridTemplateColumn uiEditScheduleDTLAction = new();
         internal DataGridTemplateColumn uiDeleteScheduleDTLAction = new();
         internal TabControl dtlControlTabs = new();
