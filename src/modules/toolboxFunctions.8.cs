@@ -59,7 +59,8 @@ namespace SWATPlusToolbox.modules
             File.WriteAllText(fullTxtInOutPath + @"\codes.bsn", codes_bsn_file(currentProject));
 
             // write cal_parms.cal file
-            ObservableCollection<parameter> currentParameters = instanceDefaults.all_parameters("all");
+            // the definitions follow the GW-Flow setting that codes_bsn_file has just read
+            ObservableCollection<parameter> currentParameters = instanceDefaults.all_parameters("all", this_window.isGWFlow);
             // The layout is a header line, a line with the row count, a column header, then one
             // row per parameter. The count must match the number of rows written.
             string cal_parm_txt = $"cal_parms.cal: written by {settings.currentSettings.versionName} {settings.currentSettings.majorVersion}.{settings.currentSettings.minorVersion}.{settings.currentSettings.microVersion} - {DateTime.Now.Year}/{DateTime.Now.Month}/{DateTime.Now.Day} {DateTime.Now.Hour}:{DateTime.Now.Minute}:{DateTime.Now.Second}{Environment.NewLine}" +

@@ -174,7 +174,8 @@ namespace SWATPlusToolbox.views.pages.managementControls
                 //update plant communities dropdown
                 uiAvailablePlantCommunities.ItemsSource = null;
                 uiAvailablePlantCommunities.Items.Clear();
-                uiAvailablePlantCommunities.ItemsSource = mainWindow.plantCommunities.Keys;
+                // items are added one by one, as bindPlantCommunities adds them, so its Items.Clear keeps working
+                foreach (string key in mainWindow.plantCommunities.Keys) uiAvailablePlantCommunities.Items.Add(key);
 
                 // select new plant in dropdown
                 uiAvailablePlantCommunities.SelectedItem = plantCommunityName;
