@@ -1,16 +1,38 @@
 // Stand-in for the MaterialDesignThemes.Wpf library, which NuGet does not serve here: only what this program uses.
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 
 namespace MaterialDesignThemes.Wpf
 {
     /// <summary>
     /// A clickable button with an icon in front of its content and, when IsDeletable, a delete
-    /// action raised as DeleteClick. The stand-in keeps the button look and draws neither the
-    /// icon nor a delete mark.
+    /// mark behind it that raises DeleteClick instead of Click.
     /// </summary>
     public class Chip : Button
     {
+        public Chip()
+        {
+            var icon = new FrameworkElementFactory(typeof(ContentPresenter));
+            icon.SetValue(DockPanel.DockProperty, Dock.Left);
+            icon.SetBinding(ContentPresenter.ContentProperty, new Binding(nameof(Icon)) { RelativeSource = RelativeSource.TemplatedParent });
+            var delete = new FrameworkElementFactory(typeof(Button));
+            delete.SetValue(DockPanel.DockProperty, Dock.Right);
+            delete.SetValue(ContentProperty, "x");
+            delete.SetBinding(VisibilityProperty, new Binding(nameof(IsDeletable)) { RelativeSource = RelativeSource.TemplatedParent, Converter = new BooleanToVisibilityConverter() });
+            delete.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((sender, e) =>
+            {
+                e.Handled = true;
+                RaiseEvent(new RoutedEventArgs(DeleteClickEvent, this));
+            }));
+            var panel = new FrameworkElementFactory(typeof(DockPanel));
+            panel.AppendChild(icon);
+            panel.AppendChild(delete);
+            panel.AppendChild(new FrameworkElementFactory(typeof(ContentPresenter)));
+            Template = new ControlTemplate(typeof(Chip)) { VisualTree = panel };
+        }
+
         public static readonly DependencyProperty IconProperty = DependencyProperty.Register(
             nameof(Icon), typeof(object), typeof(Chip), new PropertyMetadata(null));
 
