@@ -107,7 +107,13 @@ namespace SWATPlusToolbox
             availableExes = toolboxFunctions.loadAvailableExecutables();
             numberOfAvailableCores = toolboxFunctions.loadAvailableThreads();
             recent_projects = toolboxFunctions.loadRecentProjects();
-            initSettings.runInitMethods();
+            // the part of runInitMethods that needs no open project; the rest runs when one opens
+            bindToGUI.bindHomePage(false);
+            initSettings.initParameters();
+            initSettings.initialiseResultsExtraction();
+            initSettings.initModelChecks();
+            initSettings.initFriendlyNaming();
+            initSettings.initUiBinding();
         }
 
         /// <summary>

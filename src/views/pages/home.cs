@@ -223,7 +223,7 @@ namespace SWATPlusToolbox.views.pages
                 while (projectName == "")
                 {
                     if (toolboxFunctions.showInfoDialog("Please, select a valid project name", "Invalid Project Name",
-                        "information", "ok_cancel") == "ok")
+                        "information", "okcancel") == "ok")
                     {
                         projectName = toolboxFunctions.getInputString();
                     }

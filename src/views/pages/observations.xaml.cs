@@ -678,7 +678,7 @@ namespace SWATPlusToolbox.views.pages
                     // Declining keeps the entry. Accepting removes it, but unlike the other two
                     // handlers, the one for selection changes does not save the project
                     // afterwards.
-                    if (showInfoDialog("The observation file does not exist or was removed. Do you want to remove this observation?", "File not found!", "question", "yes_no") == "yes")
+                    if (showInfoDialog("The observation file does not exist or was removed. Do you want to remove this observation?", "File not found!", "question", "yesno") == "yes")
                     {
                         mainWindow.current_project.current_observations.Remove(selectedObservation);
                         update_project(mainWindow.current_project);
@@ -699,7 +699,7 @@ namespace SWATPlusToolbox.views.pages
                 if (selectedObservation == null) { return; }
                 if (!File.Exists(mainWindow.current_project.base_path + "/" + selectedObservation.file))
                 {
-                    if (showInfoDialog("The observation file does not exist or was removed. Do you want to remove this observation?", "File not found!", "question", "yes_no") == "yes")
+                    if (showInfoDialog("The observation file does not exist or was removed. Do you want to remove this observation?", "File not found!", "question", "yesno") == "yes")
                     {
                         mainWindow.current_project.current_observations.Remove(selectedObservation);
                         update_project(mainWindow.current_project);
@@ -720,7 +720,7 @@ namespace SWATPlusToolbox.views.pages
                 if (selectedObservation == null) { return; }
                 if (!File.Exists(mainWindow.current_project.base_path + "/" + selectedObservation.file))
                 {
-                    if (showInfoDialog("The observation file does not exist or was removed. Do you want to remove this observation?", "File not found!", "question", "yes_no") == "yes")
+                    if (showInfoDialog("The observation file does not exist or was removed. Do you want to remove this observation?", "File not found!", "question", "yesno") == "yes")
                     {
                         mainWindow.current_project.current_observations.Remove(selectedObservation);
                     }

@@ -851,7 +851,7 @@ namespace SWATPlusToolbox.views.pages
 
                 // Only the project entry is removed. The scenario's TxtInOut folder on disk stays
                 // where it is.
-                if (toolboxFunctions.showInfoDialog("Are you sure you want to remove the scenario" + System.Environment.NewLine + selected_scenario.scenario_name + "?", "Remove Scenario", "question", "yes_no", -1, -1) == "yes")
+                if (toolboxFunctions.showInfoDialog("Are you sure you want to remove the scenario" + System.Environment.NewLine + selected_scenario.scenario_name + "?", "Remove Scenario", "question", "yesno", -1, -1) == "yes")
                 {
                     //remove the scenario
                     main.current_project.scenario.Remove(selected_scenario.scenario_name);
