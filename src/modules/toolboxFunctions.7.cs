@@ -419,6 +419,9 @@ namespace SWATPlusToolbox.modules
                                         case "mse":
                                             dataPoint.evaluation = data.mse;
                                             break;
+                                        case "mare":
+                                            dataPoint.evaluation = data.mare;
+                                            break;
                                     }
                                     main.calibrationDottyData[parName].Add(dataPoint);
                                 }

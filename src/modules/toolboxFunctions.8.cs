@@ -135,6 +135,8 @@ namespace SWATPlusToolbox.modules
             // switched back when it ends.
             if (processID == "default")
             {
+                // a fresh Process per run, so an earlier run's Exited handler cannot complete this one
+                this_window.swatDefault = new System.Diagnostics.Process();
                 this_window.swatDefault.StartInfo.FileName = settings.AppBaseDirectory + @"\\assets\\executables\\" + selected_exe;
                 this_window.swatDefault.StartInfo.UseShellExecute = false;
                 this_window.swatDefault.StartInfo.RedirectStandardOutput = true;

@@ -47,11 +47,11 @@ namespace SWATPlusToolbox.modules
         /// <summary>
         /// A new scenario whose TxtInOut is scenarios\&lt;parentDirectory&gt;\&lt;txtinoutName&gt;
         /// relative to the project folder (fullPath is that folder in full), with the default run,
-        /// print, calibration and sensitivity settings and no parameters.
+        /// print, calibration (with the DREAM defaults) and sensitivity settings and no parameters.
         /// </summary>
         public static dataStructures.scenario_properties init_scenario(string scenarioName, string fullPath, string parentDirectory, string txtinoutName)
         {
-            return new dataStructures.scenario_properties
+            dataStructures.scenario_properties scenario = new dataStructures.scenario_properties
             {
                 scenario_name = scenarioName.Trim(),
                 scenario_txtinout = "scenarios\\" + parentDirectory + "\\" + txtinoutName,
@@ -60,6 +60,8 @@ namespace SWATPlusToolbox.modules
                 auto_cal_config = instanceDefaults.autocalibration_run_options(),
                 sensivity_settings = instanceDefaults.default_sensitivity_analysis_settings(),
             };
+            scenario.auto_cal_config.dream_options = instanceDefaults.default_dream_options();
+            return scenario;
         }
 
         /// <summary>

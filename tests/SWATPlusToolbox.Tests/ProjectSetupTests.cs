@@ -53,5 +53,6 @@ public class ProjectSetupTests
         Assert.False(File.Exists(Path.Combine(dst, "basin_wb_day.txt")));
         Assert.Equal("wet", scenario.scenario_name);
         Assert.Equal("scenarios\\Wet\\TxtInOut", scenario.scenario_txtinout);
+        Assert.Equal(50, scenario.auto_cal_config.dream_options.max_repetitions);
     }
 }

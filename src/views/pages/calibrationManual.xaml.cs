@@ -462,6 +462,7 @@ namespace SWATPlusToolbox.views.pages
 
         private void updateDefaultRun(object sender, RoutedEventArgs e)
         {
+            updateDefaultRunTimeseries();
         }
 
 

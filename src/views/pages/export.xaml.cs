@@ -38,6 +38,9 @@ namespace SWATPlusToolbox.views.pages
 
         private void navigateParameters(object sender, RoutedEventArgs e)
         {
+            // the parameters grid is bound to the open project's current parameters here
+            if (((MainWindow)Application.Current.MainWindow).current_project.project_name != null)
+                SWATPlusToolbox.modules.bindToGUI.bindExportParameters();
             uiExportTabContainer.SelectedIndex = 3;
         }
         private void navigateProject(object sender, RoutedEventArgs e)
