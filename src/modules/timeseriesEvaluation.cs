@@ -102,23 +102,32 @@ namespace SWATPlusToolbox.modules
 
             foreach (observation obs in prj.current_observations.Where(o => chartName == null || o.chart_name == chartName))
             {
-                extraction_object eo = new extraction_object
-                {
-                    variable = obs.observed_variable,
-                    friendly_name = obs.chart_name,
-                    level = obs.object_type,
-                    filename_prefix = main.uiObservations.extractable[obs.observed_variable].levels[obs.object_type],
-                    column = main.uiObservations.extractable[obs.observed_variable].column[obs.object_type],
-                    object_number = obs.number,
-                    timestep = obs.timestep,
-                    tsteps = obs.tsteps
-                };
-                eo.full_filename = eo.filename_prefix + instanceDefaults.timesteps[obs.timestep] + ".txt";
-
-                metrics[obs.chart_name] = scoreSeries(extractObserved(prj.base_path, obs.file, obs.timestep), toolboxFunctions.extract_simulated(eo, prj), obs.timestep);
+                metrics[obs.chart_name] = scoreSeries(extractObserved(prj.base_path, obs.file, obs.timestep),
+                    toolboxFunctions.extract_simulated(extractionObject(main.uiObservations.extractable, obs), prj), obs.timestep);
             }
 
             return metrics;
+        }
+
+        /// <summary>
+        /// Where the simulated series of an observation is read, as the manual calibration page
+        /// builds it from the observations page's extractable variables.
+        /// </summary>
+        public static extraction_object extractionObject(Dictionary<string, extraction_selector> extractable, observation obs)
+        {
+            extraction_object eo = new extraction_object
+            {
+                variable = obs.observed_variable,
+                friendly_name = obs.chart_name,
+                level = obs.object_type,
+                filename_prefix = extractable[obs.observed_variable].levels[obs.object_type],
+                column = extractable[obs.observed_variable].column[obs.object_type],
+                object_number = obs.number,
+                timestep = obs.timestep,
+                tsteps = obs.tsteps
+            };
+            eo.full_filename = eo.filename_prefix + instanceDefaults.timesteps[obs.timestep] + ".txt";
+            return eo;
         }
 
         /// <summary>

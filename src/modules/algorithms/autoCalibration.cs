@@ -127,7 +127,7 @@ namespace SWATPlusToolbox.modules.algorithms
                 {
                     chart_name = obs.chart_name,
                     file = obs.file,
-                    extraction = extractionObject(main, obs),
+                    extraction = timeseriesEvaluation.extractionObject(main.uiObservations.extractable, obs),
                     timestep = obs.timestep,
                     weight = obs.weight,
                 }).ToList();
@@ -587,27 +587,6 @@ namespace SWATPlusToolbox.modules.algorithms
                 // the manual page rebuilds its plots from the new run
                 obs.needsEval = true;
             }
-        }
-
-        /// <summary>
-        /// Where the simulated series of an observation is read, as the manual calibration page
-        /// builds it.
-        /// </summary>
-        private static extraction_object extractionObject(MainWindow main, observation obs)
-        {
-            extraction_object eo = new extraction_object
-            {
-                variable = obs.observed_variable,
-                friendly_name = obs.chart_name,
-                level = obs.object_type,
-                filename_prefix = main.uiObservations.extractable[obs.observed_variable].levels[obs.object_type],
-                column = main.uiObservations.extractable[obs.observed_variable].column[obs.object_type],
-                object_number = obs.number,
-                timestep = obs.timestep,
-                tsteps = obs.tsteps,
-            };
-            eo.full_filename = eo.filename_prefix + instanceDefaults.timesteps[obs.timestep] + ".txt";
-            return eo;
         }
 
         /// <summary>

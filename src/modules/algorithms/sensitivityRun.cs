@@ -346,18 +346,7 @@ namespace SWATPlusToolbox.modules.algorithms
             {
                 observation obs = prj.current_observations.FirstOrDefault(o => o.chart_name == s.observation_selection);
                 if (obs == null) return null;
-                extraction_object eo = new extraction_object
-                {
-                    variable = obs.observed_variable,
-                    friendly_name = obs.chart_name,
-                    level = obs.object_type,
-                    filename_prefix = extractable[obs.observed_variable].levels[obs.object_type],
-                    column = extractable[obs.observed_variable].column[obs.object_type],
-                    object_number = obs.number,
-                    timestep = obs.timestep,
-                    tsteps = obs.tsteps,
-                };
-                eo.full_filename = eo.filename_prefix + instanceDefaults.timesteps[obs.timestep] + ".txt";
+                extraction_object eo = timeseriesEvaluation.extractionObject(extractable, obs);
                 return new sensitivityTarget { name = obs.chart_name, extraction = eo, observed = timeseriesEvaluation.extractObserved(prj.base_path, obs.file, obs.timestep), timestep = obs.timestep };
             }
 
