@@ -117,7 +117,8 @@ namespace SWATPlusToolbox
         }
 
         /// <summary>
-        /// Shows the page whose tab carries the tag of the navigation button that was clicked.
+        /// Shows the page whose tab carries the tag of the navigation button that was clicked, and
+        /// highlights that button in the tab strip.
         /// </summary>
         public void navigateTab(string tag)
         {
@@ -125,6 +126,7 @@ namespace SWATPlusToolbox
             if (tab != null)
             {
                 uiMainTabs.SelectedItem = tab;
+                toolboxFunctions.formatTabStrip(tag);
             }
         }
     }

@@ -151,6 +151,10 @@ namespace SWATPlusToolbox.modules
                 // Hidden, not Collapsed, keeps the space of the details panel reserved in the
                 // layout.
                 mW.uiManagementSettings.uiLandManagement.uiClickedCellDetailsVisibilityGroup.Visibility = System.Windows.Visibility.Hidden;    // hiding the clicked cell view
+                // Cleared as reInitScenario clears them, so bindReservoirs and bindPlantCommunities
+                // rebuild their lists from the newly parsed data instead of keeping the old project's.
+                mW.uiManagementSettings.uiReservoirs.uiAvailableReservoirs.SelectedIndex = -1;
+                mW.uiManagementSettings.uiPlantCommunities.uiAvailablePlantCommunities.SelectedIndex = -1;
             }));
         }
 
@@ -255,7 +259,7 @@ namespace SWATPlusToolbox.modules
                 mW.uiAbout.uiAboutReleaseDate.Text = settings.currentSettings.releaseDate ?? "";
 
                 // map exports default time is year
-                mW.uiExport.uiExportMaps.ui_more_export_maps_time_resolution.SelectedIndex = 3;  // setting it to year, not month as default
+                mW.uiExport.uiExportMaps.ui_more_export_maps_time_resolution.SelectedIndex = 2;  // setting it to year, not month as default
                 mW.uiExport.uiExportMaps.update_available_export_map_time_selectrion(new object(), new System.EventArgs());   // this will update the available export map variables
             }));
         }

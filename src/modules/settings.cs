@@ -6,7 +6,7 @@ namespace SWATPlusToolbox.modules
     /// <summary>
     /// The program's fixed settings: where it runs from, its version, the outside executables it
     /// calls and the colours of the light and dark themes. Nothing here is written at run time;
-    /// the chosen theme is kept in spt-theme.conf by toolboxFunctions.setThemeFromSettingsFile.
+    /// the theme at start-up is read from spt-theme.conf by toolboxFunctions.setThemeFromSettingsFile.
     /// </summary>
     public class settings
     {

@@ -691,6 +691,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
                             // type and the chosen action; each action must define "obj", "option"
                             // and "fp" lists. The free-text fields are cleared so values from the
                             // previous action are not saved with the new one.
+                            actionSelectedIndex = uiObjActType.SelectedIndex;
                             uiObjTyp.Items.Clear();
                             for (int i = 0; i < mainWindow.actionsTree[selectedDecisionTableType][action_selected]["obj"].Count; i++)
                             {

@@ -21,7 +21,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
         internal Grid uiTopGridLeft = new();
         internal Grid uiTopGridRight = new();
         internal Grid uiTopGridMain = new();
-        internal ComboBox uiAvailableLandUses = new();
+        internal ComboBox uiAvailableLandUses = new() { DisplayMemberPath = "code" };
         internal TabControl uiManagementSelectionTabControl = new();
         internal ComboBox uiAttachedManagementSchedule = new();
         internal PackIcon uiPlusIcon1 = new();

@@ -2043,6 +2043,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
                         validateAction();
                         return;
                     }
+                    actionSelectedIndex = uiObjActType.SelectedIndex;
                     uiObjTyp.Items.Clear();
                     for (int i = 0; i < mw.actionsTree[selectedDecisionTableType][selectedObjActionType]["obj"].Count; i++)
                     {
