@@ -57,10 +57,12 @@ public class ProjectFilesTests
     public void eta_scales_elapsed_time_by_the_share_done()
     {
         DateTime start = DateTime.Now.AddSeconds(-60);
+        double before = (DateTime.Now - start).TotalSeconds;
         var (finish, remaining) = toolboxFunctions.get_eta(new ObservableCollection<TimeSpan> { TimeSpan.FromSeconds(1) }, 25, 100, start);
+        double after = (DateTime.Now - start).TotalSeconds;
 
-        // 25 % done after 60 s: 240 s in all, counted from the start, so 180 s remain
-        Assert.InRange(remaining.TotalSeconds, 179, 181);
-        Assert.InRange((finish - start).TotalSeconds, 239, 241);
+        // 25 % done after about 60 s: 4 x that in all, counted from the start, so 3 x that remains
+        Assert.InRange((finish - start).TotalSeconds, 4 * before, 4 * after);
+        Assert.InRange(remaining.TotalSeconds, 3 * before - 0.001, 3 * after + 0.001);
     }
 }
