@@ -530,12 +530,23 @@ namespace SWATPlusToolbox.modules.algorithms
         /// </summary>
         public static List<calibrationWorker> prepareWorkers(project prj, string scenarioKey, int processes)
         {
+            return copyTxtInOut(prj, scenarioKey, ".autocal", processes)
+                .Select((copy, w) => new calibrationWorker { number = w, project = copy.clone, txtInOut = copy.txtInOut }).ToList();
+        }
+
+        /// <summary>
+        /// One copy of the scenario's TxtInOut (without the .txt and .csv outputs) per process in
+        /// spt.data/.tmp/&lt;folder&gt;/process_N (N from 1), each with a project clone whose scenario
+        /// points at it, for the workers of the automatic calibration and the sensitivity run.
+        /// </summary>
+        public static List<(project clone, string txtInOut)> copyTxtInOut(project prj, string scenarioKey, string folder, int processes)
+        {
             string source = Path.GetFullPath(Path.Combine(prj.base_path, prj.scenario[scenarioKey].scenario_txtinout));
             var files = Directory.GetFiles(source).Where(file => !new[] { ".txt", ".csv" }.Contains(Path.GetExtension(file).ToLower())).ToList();
-            var workers = new List<calibrationWorker>();
-            for (int w = 0; w < processes; w++)
+            var copies = new List<(project clone, string txtInOut)>();
+            for (int w = 1; w <= processes; w++)
             {
-                string relative = $"./spt.data/.tmp/.autocal/process_{w + 1}";
+                string relative = $"./spt.data/.tmp/{folder}/process_{w}";
                 string txtInOut = Path.GetFullPath(Path.Combine(prj.base_path, relative));
                 Directory.CreateDirectory(txtInOut);
                 foreach (string file in files)
@@ -547,9 +558,9 @@ namespace SWATPlusToolbox.modules.algorithms
                 clone.current_scenario = scenarioKey;
                 clone.current_txtinout = relative;
                 clone.scenario[scenarioKey].scenario_txtinout = relative;
-                workers.Add(new calibrationWorker { number = w, project = clone, txtInOut = txtInOut });
+                copies.Add((clone, txtInOut));
             }
-            return workers;
+            return copies;
         }
 
         /// <summary>

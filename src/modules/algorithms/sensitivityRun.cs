@@ -372,26 +372,8 @@ namespace SWATPlusToolbox.modules.algorithms
         /// </summary>
         public static List<sensitivityWorker> prepareWorkers(project prj, string scenarioKey, int processes)
         {
-            string source = scenarioTxtInOut(prj, scenarioKey);
-            var files = Directory.GetFiles(source).Where(file => !new[] { ".txt", ".csv" }.Contains(Path.GetExtension(file).ToLower())).ToList();
-            var workers = new List<sensitivityWorker>();
-            for (int w = 1; w <= processes; w++)
-            {
-                string relative = $"./spt.data/.tmp/.sensitivity/process_{w}";
-                string txtInOut = Path.GetFullPath(Path.Combine(prj.base_path, relative));
-                Directory.CreateDirectory(txtInOut);
-                foreach (string file in files)
-                {
-                    File.Copy(file, Path.Combine(txtInOut, Path.GetFileName(file)), true);
-                }
-
-                project clone = toolboxFunctions.DeepClone(prj);
-                clone.current_scenario = scenarioKey;
-                clone.current_txtinout = relative;
-                clone.scenario[scenarioKey].scenario_txtinout = relative;
-                workers.Add(new sensitivityWorker { number = w, project = clone, txtInOut = txtInOut });
-            }
-            return workers;
+            return autoCalibration.copyTxtInOut(prj, scenarioKey, ".sensitivity", processes)
+                .Select((copy, w) => new sensitivityWorker { number = w + 1, project = copy.clone, txtInOut = copy.txtInOut }).ToList();
         }
 
         /// <summary>
