@@ -1,11 +1,23 @@
+using System;
+using System.IO;
 using System.Windows;
+using System.Windows.Threading;
 
 namespace SWATPlusToolbox
 {
     /// <summary>
-    /// Interaction logic for App.xaml: the start, which opens MainWindow.
+    /// Interaction logic for App.xaml: the start, which opens MainWindow. A path given on the command
+    /// line (a .spt, .sptp, project folder or GIS project database) opens once the window is up.
     /// </summary>
     public partial class App : Application
     {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            if (e.Args.Length > 0)
+            {
+                Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action(() => ((MainWindow)MainWindow).uiHome.open_path(Path.GetFullPath(e.Args[0]))));
+            }
+        }
     }
 }

@@ -251,6 +251,7 @@ namespace SWATPlusToolbox.modules
                 sensitivity_level = "",
                 sensitivity_timestep = "Daily",
                 use_observations = true,
+                objective_function = "nse",
                 object_number = 1,
             };
         }

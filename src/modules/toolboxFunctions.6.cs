@@ -388,11 +388,11 @@ namespace SWATPlusToolbox.modules
                 if (dstProjectPath == "")
                 {
                     // -spt folder
-                    string finSptFile = Path.GetDirectoryName(passed_file).Replace("-spt", "") + ".spt";
+                    string finSptFile = Path.GetFileName(Path.GetDirectoryName(passed_file)).Replace("-spt", "") + ".spt";
 
                     if (File.Exists(passed_file + "/" + finSptFile))
                     {
-                        tempProject = readProject(finSptFile);
+                        tempProject = readProject(passed_file + "/" + finSptFile);
                         mw.is_in_qswat_structure = checkIfInQSWATDirectoryStructure(tempProject);
                         mw.rivs1_4326_shapefile = tempProject.scenario[tempProject.current_scenario].scenario_txtinout + @"\..\..\..\gis.data\Watershed\Shapes\rivs1_4326.shp";
                         mw.lsus2_4326_shapefile = tempProject.scenario[tempProject.current_scenario].scenario_txtinout + @"\..\..\..\gis.data\Watershed\Shapes\lsus2_4326.shp";

@@ -363,14 +363,18 @@ namespace SWATPlusToolbox.modules
         }
 
         /// <summary>
-        /// Updates the Run SWAT+ button only after the reported year is past the start year. The
-        /// progress range runs from the start year to the end year.
+        /// Sets the run page's and the window's progress bars to the share of the run period up to
+        /// the reported date, and updates the Run SWAT+ button only after the reported year is past
+        /// the start year. The button's progress range runs from the start year to the end year.
         /// </summary>
         public static void set_run_progress_bar()
         {
             Application.Current.Dispatcher.Invoke(() =>
             {
                 var window = (MainWindow)Application.Current.MainWindow;
+                run_options run = window.current_project.scenario[window.current_project.current_scenario].run_options;
+                window.uiRunSWAT.ui_run_model_progress.Progress = window.ui_run_model_progress_master.Progress =
+                    (window.current_date - run.run_date_start).TotalDays / (run.run_date_end - run.run_date_start).TotalDays * 100;
 
                 if (window.current_year > window.main.current_project.scenario[window.main.current_project.current_scenario].run_options.run_date_start.Year)
                 {

@@ -48,6 +48,8 @@ namespace SWATPlusToolbox.modules
         /// A new scenario whose TxtInOut is scenarios\&lt;parentDirectory&gt;\&lt;txtinoutName&gt;
         /// relative to the project folder (fullPath is that folder in full), with the default run,
         /// print, calibration (with the DREAM defaults) and sensitivity settings and no parameters.
+        /// Where the folder holds time.sim and print.prt, the run period, sub-daily step and
+        /// warm-up years are taken from them (the layout time_sim_file and print_prt_file write).
         /// </summary>
         public static dataStructures.scenario_properties init_scenario(string scenarioName, string fullPath, string parentDirectory, string txtinoutName)
         {
@@ -61,6 +63,26 @@ namespace SWATPlusToolbox.modules
                 sensivity_settings = instanceDefaults.default_sensitivity_analysis_settings(),
             };
             scenario.auto_cal_config.dream_options = instanceDefaults.default_dream_options();
+
+            if (File.Exists(Path.Combine(fullPath, "time.sim")))
+            {
+                // day_start yrc_start day_end yrc_end step; a day of 0 is the year's first or last day
+                int[] time = splitStringBySpace(File.ReadAllLines(Path.Combine(fullPath, "time.sim"))[2]).Select(int.Parse).ToArray();
+                scenario.run_options.run_date_start = new DateTime(time[1], 1, 1).AddDays(Math.Max(time[0], 1) - 1);
+                scenario.run_options.run_date_end = time[2] == 0 ? new DateTime(time[3], 12, 31) : new DateTime(time[3], 1, 1).AddDays(time[2] - 1);
+                scenario.run_options.enable_subdaily = time[4] > 0;
+                if (time[4] > 0)
+                {
+                    scenario.run_options.time_units = 24 % time[4] == 0 ? "Hours" : "Minutes";
+                    scenario.run_options.subdaily_timestep = (24 % time[4] == 0 ? 24 : 1440) / time[4];
+                }
+            }
+
+            if (File.Exists(Path.Combine(fullPath, "print.prt")))
+            {
+                scenario.run_options.run_warmup = int.Parse(splitStringBySpace(File.ReadAllLines(Path.Combine(fullPath, "print.prt"))[2])[0]);
+            }
+
             return scenario;
         }
 

@@ -14,7 +14,8 @@ public class ProjectSetupTests
     {
         string src = TestFiles.newFolder(), dst = TestFiles.newFolder();
         File.WriteAllText(Path.Combine(src, "file.cio"), "file.cio");
-        File.WriteAllText(Path.Combine(src, "time.sim"), "time.sim");
+        File.WriteAllLines(Path.Combine(src, "time.sim"), new[] { "time.sim", "day_start yrc_start day_end yrc_end step", "1 2001 365 2005 0" });
+        File.WriteAllLines(Path.Combine(src, "print.prt"), new[] { "print.prt", "nyskip day_start yrc_start day_end yrc_end interval", "2 0 0 0 0 0" });
         File.WriteAllText(Path.Combine(src, "channel_sd_day.txt"), "output");
         TestFiles.mirror(settings.AppBaseDirectory + "\\\\assets\\icons\\dir_icon.ico");
         Directory.CreateDirectory(Path.Combine(dst, "demo-spt")); // the folder Windows would see under the same name
@@ -24,7 +25,15 @@ public class ProjectSetupTests
         Assert.True(File.Exists(Path.Combine(defaultTxtInOut, "file.cio")));
         Assert.False(File.Exists(Path.Combine(defaultTxtInOut, "channel_sd_day.txt")));
 
+        string calibrationTxtInOut = Path.Combine(dst, "demo-spt", "scenarios\\Toolbox\\Calibration"); // the same folder on Windows
+        Directory.CreateDirectory(calibrationTxtInOut);
+        foreach (string name in new[] { "time.sim", "print.prt" })
+            File.Copy(Path.Combine(dst + "\\demo-spt\\scenarios\\Toolbox\\Calibration", name), Path.Combine(calibrationTxtInOut, name));
+
         project created = toolboxFunctions.instantiate_new_project("demo", dst);
+        run_options run = created.scenario["Calibration"].run_options;
+        Assert.Equal((new DateTime(2001, 1, 1), new DateTime(2005, 12, 31), 2), (run.run_date_start, run.run_date_end, run.run_warmup));
+        Assert.Equal("1 2001 365 2005 0", string.Join(" ", toolboxFunctions.splitStringBySpace(toolboxFunctions.time_sim_file(created).Split('\n')[2])));
         created.scenario["Calibration"].current_parameters.Add(new parameter { name = "cn2", change_type = "Percent", value = -5 });
         toolboxFunctions.save_project(created, $"{dst}/demo-spt/demo.spt", true);
 
@@ -35,6 +44,7 @@ public class ProjectSetupTests
         Assert.Equal("scenarios\\Toolbox\\Calibration", opened.scenario["Calibration"].scenario_txtinout);
         Assert.Equal(-5, opened.scenario["Calibration"].current_parameters[0].value);
         Assert.Equal("Penman-Monteith", opened.scenario["Default"].run_options.pet_method);
+        Assert.Equal("nse", opened.scenario["Calibration"].sensivity_settings.objective_function); // the report's objective
     }
 
     [Fact]

@@ -262,20 +262,7 @@ namespace SWATPlusToolbox.views.pages
                     }
                 }
 
-                // Project state is reset before the new project is assigned, so nothing from the
-                // previous project leaks into it.
-                toolboxFunctions.resetProjectVariables();
-                window.current_project = newProject;
-
-                // The returned list replaces both the window's copy and this page's copy, and the
-                // grid is rebound because the collection object changes.
-                recentProjects = toolboxFunctions.updateRecentProjects(newProject, false);
-                window.recent_projects = recentProjects;
-                ui_home_recent_listdatagrid.ItemsSource = recentProjects;
-                window.is_in_qswat_structure = toolboxFunctions.checkIfInQSWATDirectoryStructure(window.current_project);
-                projectDetailsPanel.Visibility = System.Windows.Visibility.Visible;
-                // Scenario list is rebuilt from the new project's scenario dictionary values.
-                window.currentScenarios = new ObservableCollection<scenario_properties>(window.current_project.scenario.Values);
+                openPreparedProject(window, newProject);
             }
             catch (Exception)
             {
@@ -295,6 +282,56 @@ namespace SWATPlusToolbox.views.pages
             bindToGUI.bindAll();
         }
 
+
+        /// <summary>
+        /// Makes the project that prepare_project or open_spt gave the window's current project.
+        /// </summary>
+        private void openPreparedProject(MainWindow window, project newProject)
+        {
+            // Project state is reset before the new project is assigned, so nothing from the
+            // previous project leaks into it.
+            toolboxFunctions.resetProjectVariables();
+            window.current_project = newProject;
+
+            // The returned list replaces both the window's copy and this page's copy, and the
+            // grid is rebound because the collection object changes.
+            recentProjects = toolboxFunctions.updateRecentProjects(newProject, false);
+            window.recent_projects = recentProjects;
+            ui_home_recent_listdatagrid.ItemsSource = recentProjects;
+            window.is_in_qswat_structure = toolboxFunctions.checkIfInQSWATDirectoryStructure(window.current_project);
+            projectDetailsPanel.Visibility = System.Windows.Visibility.Visible;
+            // Scenario list is rebuilt from the new project's scenario dictionary values.
+            window.currentScenarios = new ObservableCollection<scenario_properties>(window.current_project.scenario.Values);
+        }
+
+        /// <summary>
+        /// Opens a path given on the command line as this page opens that kind of path: a .spt
+        /// through open_spt, a .sptp through prepare_project; a project folder or a GIS project
+        /// database (.sqlite) through prepare_project, after which its project is opened as a
+        /// created one is.
+        /// </summary>
+        public void open_path(string path)
+        {
+            MainWindow window = (MainWindow)System.Windows.Application.Current.MainWindow;
+            window.operationsTree.Clear();
+            window.actionsTree.Clear();
+            window.conditionsTree.Clear();
+            if (path.EndsWith(".spt"))
+            {
+                open_spt(path);
+                return;
+            }
+
+            project newProject = toolboxFunctions.prepare_project(Directory.Exists(path) ? path + "/" : path, "", "");
+            if (path.EndsWith(".sptp") || newProject?.project_name == null)
+            {
+                return;
+            }
+
+            openPreparedProject(window, newProject);
+            initSettings.runInitMethods();
+            bindToGUI.bindAll();
+        }
 
         /// <summary>
         /// Open an existing SWAT+ Toolbox Project
@@ -467,15 +504,7 @@ namespace SWATPlusToolbox.views.pages
                     }
                 }
 
-                toolboxFunctions.resetProjectVariables();
-                window.current_project = newProject;
-
-                recentProjects = toolboxFunctions.updateRecentProjects(newProject, false);
-                window.recent_projects = recentProjects;
-                ui_home_recent_listdatagrid.ItemsSource = recentProjects;
-                window.is_in_qswat_structure = toolboxFunctions.checkIfInQSWATDirectoryStructure(window.current_project);
-                projectDetailsPanel.Visibility = System.Windows.Visibility.Visible;
-                window.currentScenarios = new ObservableCollection<scenario_properties>(window.current_project.scenario.Values);
+                openPreparedProject(window, newProject);
                 initSettings.runInitMethods();
                 bindToGUI.bindAll();
                 window.uiHome.uiLoadingIndicator.Visibility = Visibility.Hidden;
