@@ -171,8 +171,8 @@ namespace SWATPlusToolbox.modules
             // The order matters. initProjectDependentVariables fills bgCatLandUseLookup on top of
             // the table that initModelChecks clears and rebuilds, so running model checks
             // afterwards would wipe the land uses taken from plants.plt. That method also runs
-            // initialiseResultsExtraction again, which clears the extractable dictionary but not
-            // the selector items, so the extraction keys are added to the combo boxes twice.
+            // initialiseResultsExtraction again, which refills the extractable dictionary and the
+            // selectors.
             initialiseResultsExtraction();
             initModelChecks();
             initProjectDependentVariables();
@@ -441,10 +441,10 @@ namespace SWATPlusToolbox.modules
 
                 }
                 // initialising the extract variable Selctor with a empty string
+                mW.uiExport.uiExportTS.extract_variable.Items.Clear();
+                mW.uiObservations.ui_observations_add_obs_variable.Items.Clear();
                 foreach (string key in mW.uiObservations.extractable.Keys)
                 {
-                    // The selectors are appended to without being cleared, so each call adds the
-                    // keys again.
                     mW.uiExport.uiExportTS.extract_variable.Items.Add(key);
                     mW.uiObservations.ui_observations_add_obs_variable.Items.Add(key);
                 }

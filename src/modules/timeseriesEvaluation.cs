@@ -57,13 +57,14 @@ namespace SWATPlusToolbox.modules
 
         /// <summary>
         /// The duration curve of the "observation" or "simulation" column of the paired series,
-        /// built by CreateFlowDurationCurve; both curves have one point per pair, so their scores
-        /// can be compared point by point.
+        /// built by CreateFlowDurationCurve from the pairs that hold both values (a date in one
+        /// series only is NaN on the other side); both curves have one point per such pair, so
+        /// their scores can be compared point by point.
         /// </summary>
         public static ObservableCollection<observation_fdc_point> createFDC_LDC(ObservableCollection<sim_obs_occurence> data, string series)
         {
             return toolboxFunctions.CreateFlowDurationCurve(new ObservableCollection<observation_occurence>(
-                data.Select(p => new observation_occurence { date = p.date, value = series == "observation" ? p.observed : p.simulated })));
+                data.Where(p => !double.IsNaN(p.observed) && !double.IsNaN(p.simulated)).Select(p => new observation_occurence { date = p.date, value = series == "observation" ? p.observed : p.simulated })));
         }
 
         /// <summary>

@@ -408,8 +408,10 @@ namespace SWATPlusToolbox.modules
                             {
                                 day = 1;
                             }
-                            else if (current_extr_object.timestep == "Yearly")
+                            else if (current_extr_object.timestep == "Yearly" || current_extr_object.timestep == "Average")
                             {
+                                // The average annual row, printed on the run's last day, is keyed
+                                // on 1 January of its year as an average observation is.
                                 day = 1;
                                 month = 1;
                             }

@@ -416,7 +416,7 @@ namespace SWATPlusToolbox.modules
                         return;
                     }
 
-                    ObservableCollection<dataStructures.parameter> parameterDefinitions = instanceDefaults.all_parameters("all");
+                    ObservableCollection<dataStructures.parameter> parameterDefinitions = instanceDefaults.all_parameters("all", mainWindow.isGWFlow);
                     // The first three lines of the file are treated as header and skipped. Each
                     // remaining line has to split into at least eleven fields, because index 10 is
                     // read as the object count and objects start at index 11.

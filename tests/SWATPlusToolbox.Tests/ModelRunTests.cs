@@ -16,11 +16,12 @@ public class ModelRunTests
         full_filename = "channel_sd_day.txt", column = 47, object_number = 1, timestep = "Daily"
     };
 
-    private static Dictionary<DateTime, double> runAndExtract(project prj, string txtinout)
+    private static Dictionary<DateTime, double> runAndExtract(project prj, string txtinout, extraction_object output = null)
     {
+        output ??= channelFlow;
         Assert.Equal(0, autoCalibration.runModel(TestModel.executable(), txtinout, CancellationToken.None));
-        TestFiles.mirror(prj.base_path + "\\" + prj.scenario[prj.current_scenario].scenario_txtinout + "\\" + channelFlow.full_filename);
-        return toolboxFunctions.extract_simulated(channelFlow, prj);
+        TestFiles.mirror(prj.base_path + "\\" + prj.scenario[prj.current_scenario].scenario_txtinout + "\\" + output.full_filename);
+        return toolboxFunctions.extract_simulated(output, prj);
     }
 
     [Fact]
@@ -34,6 +35,22 @@ public class ModelRunTests
         Assert.Equal(365, flow.Count);
         Assert.Equal(new DateTime(2002, 1, 1), flow.Keys.Min());
         Assert.True(flow.Values.All(v => v >= 0) && flow.Values.Sum() > 0);
+    }
+
+    [Fact]
+    public void an_average_observation_is_scored_against_the_average_annual_row()
+    {
+        string txtinout = Path.Combine(TestFiles.newFolder(), "TxtInOut");
+        project prj = TestModel.txtinout(txtinout);
+        var average = new extraction_object { full_filename = "channel_sd_aa.txt", column = 47, object_number = 1, timestep = "Average" };
+
+        double simulated = runAndExtract(prj, txtinout, average).Single().Value;
+        // an average observation as the time-series export writes one: 1 January of the run's last year
+        File.WriteAllLines(prj.base_path + "\\obs.csv", new[] { "Date,Value", "01/01/2002," + (simulated * 2).ToString(System.Globalization.CultureInfo.InvariantCulture) });
+
+        performanceMetrics metrics = timeseriesEvaluation.scoreSeries(timeseriesEvaluation.extractObserved(prj.base_path, "obs.csv", "Average"),
+            toolboxFunctions.extract_simulated(average, prj), "Average");
+        Assert.Equal(50, metrics.pbias, 6);
     }
 
     [Fact]

@@ -59,10 +59,11 @@ public class ObservationsTests
     [Fact]
     public void fdc_score_compares_curves_band_by_band()
     {
-        var obs = toolboxFunctions.CreateFlowDurationCurve(new ObservableCollection<observation_occurence>(
-            new[] { 10.0, 8, 6, 4, 2 }.Select(v => new observation_occurence { value = v })));
-        var sim = toolboxFunctions.CreateFlowDurationCurve(new ObservableCollection<observation_occurence>(
-            new[] { 12.0, 8, 6, 4, 2 }.Select(v => new observation_occurence { value = v })));
+        // the manual page's pairs: the day the observed file misses holds NaN on that side
+        var pairs = new ObservableCollection<sim_obs_occurence>(new[] { (10.0, 12.0), (8, 8), (double.NaN, 50), (6, 6), (4, 4), (2, 2) }
+            .Select((p, i) => new sim_obs_occurence { date = new DateTime(2001, 1, 1 + i), observed = p.Item1, simulated = p.Item2 }));
+        var obs = timeseriesEvaluation.createFDC_LDC(pairs, "observation");
+        var sim = timeseriesEvaluation.createFDC_LDC(pairs, "simulation");
 
         // the high band (below 25 % exceedance) holds the first point: (12 - 10) / 10 * 25 = 5 points lost
         Assert.Equal(("95.00", "5, 0, 0, 0"), toolboxFunctions.get_fdc_score(obs, sim));

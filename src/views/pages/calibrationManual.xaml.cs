@@ -530,14 +530,20 @@ namespace SWATPlusToolbox.views.pages
             }
 
             // The flags are set before parameters are written and the run starts, so other pages
-            // and the refresh button refuse to act while files are being changed. They are not
-            // cleared here.
+            // and the refresh button refuse to act while files are being changed. runFinished
+            // clears them; they are cleared here only when a check of runSWATPlus stops the run
+            // before it starts.
             main.is_swat_running = true;
             main.is_calibration_manual = true;
             // Writes the current scenario's parameter changes into its TxtInOut before the run, so
             // the model reads the edited values.
             toolboxFunctions.writeParameters(main.current_project, false, false); // write parameters with manipulations for calibration
-            await toolboxFunctions.runSWATPlus(main.current_project, main.current_project.current_scenario, "swat_run_process");
+            if (await toolboxFunctions.runSWATPlus(main.current_project, main.current_project.current_scenario, "swat_run_process") != 1)
+            {
+                main.is_swat_running = false;
+                main.is_calibration_manual = false;
+                setSettingsState.enableSettings(true);
+            }
             
             // Reached once the awaited run completes. Both pages' buttons go back to Run, whether
             // the run finished or was stopped.
@@ -765,7 +771,8 @@ namespace SWATPlusToolbox.views.pages
         {
             toolboxFunctions.loadParsFromCalFile();
 
-            // now bind the new values
+            // now bind the new values on both pages; the parameters page numbers them
+            bindToGUI.bindParametersPage();
             bindToGUI.bindCalibrationManualPage(false);
         }
         private void calibrationSaveParametersCurrent(object sender, RoutedEventArgs e)

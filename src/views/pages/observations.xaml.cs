@@ -105,12 +105,18 @@ namespace SWATPlusToolbox.views.pages
         }
 
         /// <summary>
-        /// Axis and series bindings are set before the data is loaded, so ItemsSource here points
-        /// at the collections from the previous load; the fresh collections replace the properties
-        /// afterwards.
+        /// Loads the observation, then binds the axis and series to the fresh collections.
         /// </summary>
         public ( double minimum_, double mean_, double maximum_, DateTime starts_, DateTime ends_ ) bind_quick_obs_chart_data(observation obs_instance)
         {
+            (
+                 double minimum_,
+                 double mean_,
+                 double maximum_,
+                 DateTime starts_,
+                 DateTime ends_
+                     ) = obs_ts_ViewModel(obs_instance);
+
             if (chartViewMode == "graph")
             {
                 DateTimeAxis primaryAxis = new DateTimeAxis();
@@ -136,14 +142,6 @@ namespace SWATPlusToolbox.views.pages
             }
             obs_quick_plot.DataContext = this;
             obs_quick_plot_value_cat.Header = obs_instance.observed_variable;
-
-            (
-                 double minimum_,
-                 double mean_,
-                 double maximum_,
-                 DateTime starts_,
-                 DateTime ends_
-                     ) = obs_ts_ViewModel(obs_instance);
 
             return (minimum_, mean_, maximum_, starts_, ends_);
         }

@@ -1192,6 +1192,7 @@ namespace SWATPlusToolbox.views.pages
         {
             toolboxFunctions.loadParsFromCalFile();
             bindToGUI.bindParametersPage();
+            bindToGUI.bindCalibrationManualPage();
         }
     }
 }
