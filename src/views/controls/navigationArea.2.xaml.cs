@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -147,12 +148,14 @@ namespace SWATPlusToolbox.views.controls
 
         /// <summary>
         /// Recolours what the palette does not reach: the window background, dark when darkMode is
-        /// true.
+        /// true; and keeps the choice in spt-theme.conf, which setThemeFromSettingsFile reads at
+        /// the next start.
         /// </summary>
         private void themeElements(bool darkMode)
         {
             var mainWindow = (MainWindow)Application.Current.MainWindow;
             mainWindow.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString(darkMode ? settings.darkFullBackground : settings.lightFullBackground));
+            File.WriteAllText(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\SWATPlusToolbox\\spt-theme.conf", darkMode ? "dark" : "light");
         }
 
         private void updateHeaderColour(System.Windows.Controls.DataGridTextColumn column, string foregroundColor, System.Windows.TextAlignment alignment = System.Windows.TextAlignment.Center)
