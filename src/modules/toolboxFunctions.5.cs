@@ -211,9 +211,9 @@ namespace SWATPlusToolbox.modules
 
         /// <summary>
         /// Returns the projected finish time and the remaining span. current_count is used as a
-        /// percentage complete, so elapsed time is scaled by 100 / current_count, truncated to a
-        /// whole number. For example, 25% done after 60 s gives 4 * 60 = 240 s in all, finishing 240 s
-        /// after start_time with 180 s remaining. eta_array must not
+        /// percentage complete, so elapsed time is scaled by 100 / current_count. For example, 60%
+        /// done after 60 s gives 100 s in all, finishing 100 s after start_time with 40 s
+        /// remaining. eta_array must not
         /// be empty, because Average throws on an empty sequence.
         /// </summary>
         public static (DateTime, TimeSpan) get_eta(ObservableCollection<TimeSpan> eta_array, double current_count,
@@ -224,7 +224,7 @@ namespace SWATPlusToolbox.modules
             var avg = eta_array.Average(timeSpan => timeSpan.TotalSeconds);
 
             //figure how longs among of time remains
-            var should_take_time_span = TimeSpan.FromSeconds((long)(100 / current_count) * (now_time - start_time).TotalSeconds);
+            var should_take_time_span = TimeSpan.FromSeconds(100 / current_count * (now_time - start_time).TotalSeconds);
 
             //get the estimate time where the process will be finished, counted from its start
             var should_finish_by = start_time.Add(should_take_time_span);

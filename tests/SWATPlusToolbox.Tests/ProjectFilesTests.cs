@@ -56,13 +56,17 @@ public class ProjectFilesTests
     [Fact]
     public void eta_scales_elapsed_time_by_the_share_done()
     {
-        DateTime start = DateTime.Now.AddSeconds(-60);
-        double before = (DateTime.Now - start).TotalSeconds;
-        var (finish, remaining) = toolboxFunctions.get_eta(new ObservableCollection<TimeSpan> { TimeSpan.FromSeconds(1) }, 25, 100, start);
-        double after = (DateTime.Now - start).TotalSeconds;
+        // 25 % done after about 60 s: 4 x that in all, counted from the start, so 3 x that remains;
+        // 60 % done: 100 / 60 x that in all (100 s), so 40 / 60 x that remains (40 s)
+        foreach (double percent in new[] { 25.0, 60.0 })
+        {
+            DateTime start = DateTime.Now.AddSeconds(-60);
+            double before = (DateTime.Now - start).TotalSeconds;
+            var (finish, remaining) = toolboxFunctions.get_eta(new ObservableCollection<TimeSpan> { TimeSpan.FromSeconds(1) }, percent, 100, start);
+            double after = (DateTime.Now - start).TotalSeconds, all = 100 / percent;
 
-        // 25 % done after about 60 s: 4 x that in all, counted from the start, so 3 x that remains
-        Assert.InRange((finish - start).TotalSeconds, 4 * before, 4 * after);
-        Assert.InRange(remaining.TotalSeconds, 3 * before - 0.001, 3 * after + 0.001);
+            Assert.InRange((finish - start).TotalSeconds, all * before - 0.001, all * after + 0.001);
+            Assert.InRange(remaining.TotalSeconds, (all - 1) * before - 0.001, (all - 1) * after + 0.001);
+        }
     }
 }

@@ -21,7 +21,7 @@ public class SearchAlgorithmTests
 
     private static void improves(searchAlgorithm search)
     {
-        search.run(score);
+        search.run((iteration, candidates) => candidates.Select(score).ToArray());
         double first = search.history.First().score;
         Assert.True(search.bestScore > first, $"{search.GetType().Name}: {first} -> {search.bestScore}");
         Assert.True(search.bestScore > 0.9, $"{search.GetType().Name}: {search.bestScore}");
@@ -48,7 +48,7 @@ public class SearchAlgorithmTests
     public void a_minimised_objective_is_searched_downwards()
     {
         var search = new ddsSearch(parameters(), new dds_options { iterations = 40, initialSearchBatch = 2, initialSolutionProbability = 1, finalSolutionProbability = 0.2 }, false, 1, 3);
-        search.run(x => Math.Abs(x[0] - 3) + Math.Abs(x[1] + 2));
+        search.run((iteration, candidates) => candidates.Select(x => Math.Abs(x[0] - 3) + Math.Abs(x[1] + 2)).ToArray());
         Assert.True(search.bestScore < search.history.First().score);
     }
 }

@@ -21,7 +21,7 @@ namespace SWATPlusToolbox.modules.algorithms
     /// of the calibration observation(s) and scores them. Progress, dotty plot points, the best
     /// set and scores and the resume point land in the page and in auto_cal_config as the run
     /// goes. When the search ends, the best set is written to the scenario and evaluated
-    /// ("Evaluation...") so the performance grid shows its scores.
+    /// ("Evaluation...") so the performance grid shows its scores and the Charts tab its series.
     /// </summary>
     public static class autoCalibration
     {
@@ -188,7 +188,7 @@ namespace SWATPlusToolbox.modules.algorithms
                 if (!token.IsCancellationRequested && search?.bestValues != null)
                 {
                     page.ui_autocalibration_run_swat_button_text.Text = evaluationText;
-                    await evaluateBest(main.current_project, scenarioKey, search.bestValues, exePath, token);
+                    await evaluateBest(main.current_project, scenarioKey, targets[0], search.bestValues, exePath, token);
                 }
             }
             catch (Exception ex)
@@ -566,8 +566,11 @@ namespace SWATPlusToolbox.modules.algorithms
         /// <summary>
         /// Writes the best set as the scenario's parameter values, runs the model in the
         /// scenario's TxtInOut and puts the scores of every observation in the performance grid.
+        /// The Charts tab then shows, for shown (the page's observation, the first target in
+        /// multi-site mode), the observed and simulated series and their duration curves, and the
+        /// best set as bars; its 95PPU band stays empty, as nothing computes it.
         /// </summary>
-        private static async Task evaluateBest(project prj, string scenarioKey, double[] best, string exePath, CancellationToken token)
+        private static async Task evaluateBest(project prj, string scenarioKey, calibrationTarget shown, double[] best, string exePath, CancellationToken token)
         {
             ObservableCollection<parameter> parameters = prj.scenario[scenarioKey].current_parameters;
             for (int j = 0; j < parameters.Count; j++)
@@ -598,6 +601,23 @@ namespace SWATPlusToolbox.modules.algorithms
                 // the manual page rebuilds its plots from the new run
                 obs.needsEval = true;
             }
+
+            views.controls.automaticSectionCharts charts = ((MainWindow)Application.Current.MainWindow).uiCalibration.uiCalibrationAutomatic.uiAutomaticSectionCharts;
+            Dictionary<DateTime, double> simulated = toolboxFunctions.extract_simulated(shown.extraction, prj);
+            charts.sim_obs_plot_automatic_series_obs.ItemsSource = shown.observed.OrderBy(p => p.Key).Select(p => new { X = p.Key, Y = p.Value }).ToList();
+            charts.sim_obs_plot_automatic_series_sim.ItemsSource = simulated.OrderBy(p => p.Key).Select(p => new { X = p.Key, Y = p.Value }).ToList();
+            charts.ui_observed_fdc_curve_automatic.ItemsSource = durationCurve(shown.observed);
+            charts.ui_simulated_fdc_curve_automatic.ItemsSource = durationCurve(simulated);
+            charts.uiBarGraphs.ItemsSource = parameters.Select(p => new { X = p.name, Y = p.best_cal_parameter }).ToList();
+        }
+
+        /// <summary>
+        /// A series' duration curve (CreateFlowDurationCurve) as X (exceedance %) and Y points.
+        /// </summary>
+        private static IEnumerable<object> durationCurve(Dictionary<DateTime, double> series)
+        {
+            return toolboxFunctions.CreateFlowDurationCurve(new ObservableCollection<observation_occurence>(series.Select(p => new observation_occurence { date = p.Key, value = p.Value })))
+                .Select(p => new { X = p.q_point, Y = p.value }).ToList();
         }
 
         /// <summary>

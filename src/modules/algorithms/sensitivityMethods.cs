@@ -76,38 +76,6 @@ namespace SWATPlusToolbox.modules.algorithms
         }
 
         /// <summary>
-        /// Draws the design, scales each row from the unit cube to lower..upper, runs model on it
-        /// and analyses the outputs: the whole method on a function, as a test drives it.
-        /// </summary>
-        public static double[] run(string method, int n, double[] lower, double[] upper, int seed, Func<double[], double> model)
-        {
-            double[,] x = design(method, n, lower.Length, seed);
-            double[] y = new double[x.GetLength(0)];
-            for (int r = 0; r < y.Length; r++)
-            {
-                y[r] = model(scaleRow(x, r, lower, upper));
-            }
-            return analyse(method, x, y);
-        }
-
-        /// <summary>
-        /// The ranks of the sensitivities, 1 for the largest; NaN ranks last. Equal values keep
-        /// the order of the parameters.
-        /// </summary>
-        public static int[] rank(double[] sensitivity)
-        {
-            int[] order = Enumerable.Range(0, sensitivity.Length)
-                .OrderByDescending(i => double.IsNaN(sensitivity[i]) ? double.MinValue : sensitivity[i])
-                .ToArray();
-            int[] ranks = new int[sensitivity.Length];
-            for (int r = 0; r < order.Length; r++)
-            {
-                ranks[order[r]] = r + 1;
-            }
-            return ranks;
-        }
-
-        /// <summary>
         /// Row r of a unit-cube design as parameter values between lower and upper.
         /// </summary>
         public static double[] scaleRow(double[,] x, int r, double[] lower, double[] upper)

@@ -9,7 +9,7 @@ namespace SWATPlusToolbox.modules.algorithms
         /// Shows one finished sensitivity run, called from the worker threads: the process's bar
         /// and its entry in sensitivity_master_progress, the window's master bar (after its 5%
         /// preparation band), the time estimate from sensivity_eta_array and the run's dotty plot
-        /// point. Processes past the page's 48 bars only count in the totals.
+        /// point. Processes past the page's 192 bars only count in the totals.
         /// </summary>
         public static void updateSensitivityProgress(sensitivityRun.sensitivityProgress progress)
         {

@@ -12,8 +12,8 @@ namespace SWATPlusToolbox.views.controls
     public partial class automaticSectionCharts : UserControl
     {
         /// <summary>
-        /// Holds the time-series, parameter and duration-curve charts; series are filled from
-        /// elsewhere through their names.
+        /// Holds the time-series, parameter and duration-curve charts; autoCalibration.evaluateBest
+        /// fills their series through their names when a run ends.
         /// </summary>
         public automaticSectionCharts()
         {

@@ -22,7 +22,7 @@ namespace SWATPlusToolbox.views.pages
     /// </summary>
     public partial class sensitivityAnalysis : UserControl
     {
-        /// <summary>The 48 per-process bars, process 1 first.</summary>
+        /// <summary>The 192 per-process bars, process 1 first.</summary>
         public List<SfLinearProgressBar> ProgressBars { get; }
 
         /// <summary>The values and output of each run the dotty plot can show.</summary>
@@ -31,7 +31,7 @@ namespace SWATPlusToolbox.views.pages
         public sensitivityAnalysis()
         {
             InitializeComponent();
-            ProgressBars = Enumerable.Range(1, 48).Select(i => (SfLinearProgressBar)FindName($"ui_sensitivity_progress_{i:00}")).ToList();
+            ProgressBars = Enumerable.Range(1, 192).Select(i => (SfLinearProgressBar)FindName($"ui_sensitivity_progress_{i:00}")).ToList();
         }
 
         /// <summary>
