@@ -224,10 +224,10 @@ namespace SWATPlusToolbox.modules
                 averagedLanduseData.warnings["plants"] = new ObservableCollection<string>();
             }
 
-            MainWindow main = Application.Current.Dispatcher.Invoke(() =>
-            {
-                return (MainWindow)Application.Current.MainWindow;
-            });
+            // The window's land use lookup only names the land use of a warning merged from
+            // several land uses, so it is fetched only when there is one to merge.
+            Dictionary<string, dataStructures.landuseLookups> landUseLookup =
+                data.Count > 1 && data.Any(d => d.warnings.Values.Any(list => list.Count > 0)) ? windowLandUseLookup() : null;
 
             double totalArea = 0;
 
@@ -246,9 +246,14 @@ namespace SWATPlusToolbox.modules
                 // give multipliers 0.3 and 0.7, so precip values 800 and 1000 average to 940.
                 double multiplier = entry.area / totalArea; // The fraction of the total area that the entry represents
 
-                // Only the fields summed below are averaged. snofall, the surq_cha/res and
-                // latq_cha/res fields, most aqu_ fields, the atmospheric and soil nutrient pools,
-                // and area all stay 0 in the result.
+                // Every field a check page draws is averaged (the hydrology, nutrient, land use
+                // and sediment yield figures), and some water balance and plant figures besides.
+                // The fields no check page reads from an average stay 0 in the result: snofall,
+                // the surq_cha/res and latq_cha/res fields, aqu_flo, aqu_dep_wt, aqu_stor,
+                // aqu_rchrg, aqu_flo_res, aqu_flo_ls, grzn, grzp, lab_min_p, act_nit_n, org_lab_p,
+                // no3atmo, nh4atmo, the initial and final N pools, nitrification, the basin's
+                // channel sediment figures (sed_in, sed_out, maxUplandSedYield, chaErosion,
+                // chaDeposition) and area.
                 averagedLanduseData.precip += entry.precip * multiplier;
                 averagedLanduseData.surq_gen += entry.surq_gen * multiplier;
                 averagedLanduseData.latq += entry.latq * multiplier;
@@ -298,6 +303,19 @@ namespace SWATPlusToolbox.modules
                 averagedLanduseData.pLossesOrgP += entry.pLossesOrgP * multiplier;
                 averagedLanduseData.pLossesSurfaceRunoff += entry.pLossesSurfaceRunoff * multiplier;
                 averagedLanduseData.pLossesSolubilityRatio += entry.pLossesSolubilityRatio * multiplier;
+                averagedLanduseData.fertn += entry.fertn * multiplier;
+                averagedLanduseData.fixn += entry.fixn * multiplier;
+                averagedLanduseData.denit += entry.denit * multiplier;
+                averagedLanduseData.mineralization += entry.mineralization * multiplier;
+                averagedLanduseData.volatilization += entry.volatilization * multiplier;
+                averagedLanduseData.act_sta_n += entry.act_sta_n * multiplier;
+                averagedLanduseData.rsd_nitorg_n += entry.rsd_nitorg_n * multiplier;
+                averagedLanduseData.fertp += entry.fertp * multiplier;
+                averagedLanduseData.act_sta_p += entry.act_sta_p * multiplier;
+                averagedLanduseData.rsd_laborg_p += entry.rsd_laborg_p * multiplier;
+                averagedLanduseData.nuptake += entry.nuptake * multiplier;
+                averagedLanduseData.puptake += entry.puptake * multiplier;
+                averagedLanduseData.sedyld += entry.sedyld * multiplier;
                 // When several land uses are combined, each warning is prefixed with its land
                 // use's category, and its subcategory if there is one. This shows which land use
                 // raised it. With one entry the warnings are copied as they are.
@@ -310,18 +328,18 @@ namespace SWATPlusToolbox.modules
                         // A subcategory of "-" marks "none", so no " - subcategory" suffix is
                         // added. The lookup indexer requires every entry.code to be present in
                         // bgCatLandUseLookup.
-                        string subCat = main.bgCatLandUseLookup[entry.code].subcategory == "-" ? "" : " - " + main.bgCatLandUseLookup[entry.code].subcategory;
-                        averagedLanduseData.warnings["wb"].Add(main.bgCatLandUseLookup[entry.code].category + subCat + " : " + warning);
+                        string subCat = landUseLookup[entry.code].subcategory == "-" ? "" : " - " + landUseLookup[entry.code].subcategory;
+                        averagedLanduseData.warnings["wb"].Add(landUseLookup[entry.code].category + subCat + " : " + warning);
                     }
                     foreach (string warning in entry.warnings["nb"])
                     {
-                        string subCat = main.bgCatLandUseLookup[entry.code].subcategory == "-" ? "" : " - " + main.bgCatLandUseLookup[entry.code].subcategory;
-                        averagedLanduseData.warnings["nb"].Add(main.bgCatLandUseLookup[entry.code].category + subCat + " : " + warning);
+                        string subCat = landUseLookup[entry.code].subcategory == "-" ? "" : " - " + landUseLookup[entry.code].subcategory;
+                        averagedLanduseData.warnings["nb"].Add(landUseLookup[entry.code].category + subCat + " : " + warning);
                     }
                     foreach (string warning in entry.warnings["plants"])
                     {
-                        string subCat = main.bgCatLandUseLookup[entry.code].subcategory == "-" ? "" : " - " + main.bgCatLandUseLookup[entry.code].subcategory;
-                        averagedLanduseData.warnings["plants"].Add(main.bgCatLandUseLookup[entry.code].category + subCat + " : " + warning);
+                        string subCat = landUseLookup[entry.code].subcategory == "-" ? "" : " - " + landUseLookup[entry.code].subcategory;
+                        averagedLanduseData.warnings["plants"].Add(landUseLookup[entry.code].category + subCat + " : " + warning);
                     }
                 }
                 else

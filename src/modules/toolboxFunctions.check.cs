@@ -11,21 +11,32 @@ namespace SWATPlusToolbox.modules
     public static partial class toolboxFunctions
     {
         /// <summary>
-        /// Reads the average annual output of the finished run in the current scenario's TxtInOut
-        /// into check.landuse, fills the land use pickers of the check pages and draws the pages.
-        /// When the run printed no basin water balance, the previous results are kept as they are.
+        /// Reads the average annual output in the current scenario's TxtInOut into check.landuse,
+        /// fills the land use pickers of the check pages and draws the pages and the Overview. It
+        /// runs at the end of a run, when a project is opened and when the current scenario
+        /// changes. When the TxtInOut holds no basin water balance (the scenario has not been run,
+        /// or no project is open), the scenario keeps no results and the pages are cleared, so
+        /// no earlier project's or scenario's results stay on them.
         /// </summary>
         public static void loadModelCheckResults()
         {
             Application.Current.Dispatcher.Invoke(() =>
             {
                 MainWindow main = (MainWindow)Application.Current.MainWindow;
-                dataStructures.scenario_properties scenario = main.current_project.scenario[main.current_project.current_scenario];
+                string txtInOutPath = currentTxtInOutPath(main);
+                dataStructures.scenario_properties scenario = txtInOutPath == null ? null : main.current_project.scenario[main.current_project.current_scenario];
 
-                Dictionary<string, dataStructures.landuseData> landuse = readModelCheckResults(
-                    Path.GetFullPath(Path.Combine(main.current_project.base_path, scenario.scenario_txtinout)),
-                    main.wbIndexing, main.nbIndexing, main.pwIndexing, main.lsIndexing, main.aquIndexing, main.chaSdIndexing, main.hruDataLookup);
-                if (!landuse.ContainsKey("Overall")) return;
+                Dictionary<string, dataStructures.landuseData> landuse = txtInOutPath == null ? new Dictionary<string, dataStructures.landuseData>() :
+                    readModelCheckResults(txtInOutPath, main.wbIndexing, main.nbIndexing, main.pwIndexing, main.lsIndexing,
+                        main.aquIndexing, main.chaSdIndexing, main.hruDataLookup);
+
+                if (!landuse.ContainsKey("Overall"))
+                {
+                    if (scenario != null) scenario.check = null;
+                    clearModelCheckPages(main);
+                    main.uiModelCheck.uiOverview.drawOverview();
+                    return;
+                }
                 scenario.check = new dataStructures.model_check { landuse = landuse };
 
                 // "Overall" first, then each category of the land uses that have results
@@ -43,12 +54,109 @@ namespace SWATPlusToolbox.modules
                     foreach (string category in categories) picker.Items.Add(category);
                     picker.SelectedIndex = 0;
                 }
+                foreach (System.Windows.Controls.ComboBox picker in new[] { main.uiModelCheck.uiHydrology.uiLandUseSubSelection, main.uiModelCheck.uiNutrients.uiLandUseSubSelection, main.uiModelCheck.uiPlants.uiLandUseSubSelection })
+                {
+                    picker.Items.Clear();
+                    picker.IsEnabled = false;
+                }
 
+                main.uiModelCheck.uiOverview.drawOverview();
                 main.uiModelCheck.uiHydrology.drawHydrologicalCycle();
                 main.uiModelCheck.uiNutrients.drawNutrientCycle();
                 main.uiModelCheck.uiSediments.drawSediments();
                 main.uiModelCheck.uiPlants.drawPlants();
             });
+        }
+
+        /// <summary>
+        /// The full path of the current scenario's TxtInOut, or null when no project is open.
+        /// </summary>
+        internal static string currentTxtInOutPath(MainWindow main)
+        {
+            dataStructures.project prj = main.current_project;
+            if (prj?.project_name == null) return null;
+            return Path.GetFullPath(Path.Combine(prj.base_path, prj.scenario[prj.current_scenario].scenario_txtinout));
+        }
+
+        /// <summary>
+        /// The model check results of the current scenario, or null when it has none (the check
+        /// pages then draw nothing, whatever switch or picker is used).
+        /// </summary>
+        internal static Dictionary<string, dataStructures.landuseData> currentModelCheckResults(MainWindow main)
+        {
+            dataStructures.project prj = main.current_project;
+            if (prj?.project_name == null) return null;
+            Dictionary<string, dataStructures.landuseData> landuse = prj.scenario[prj.current_scenario].check?.landuse;
+            return landuse != null && landuse.ContainsKey("Overall") ? landuse : null;
+        }
+
+        /// <summary>
+        /// The window's land use lookup (code to category and subcategory). Kept out of the
+        /// methods that use it so they compile without the window's types.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static Dictionary<string, dataStructures.landuseLookups> windowLandUseLookup()
+        {
+            return Application.Current.Dispatcher.Invoke(() => ((MainWindow)Application.Current.MainWindow).bgCatLandUseLookup);
+        }
+
+        /// <summary>
+        /// Puts the hydrology, nutrients, sediments and land use pages back as a new window shows
+        /// them: the plain pictures, no figures, warnings, land use choices or HRUs.
+        /// </summary>
+        private static void clearModelCheckPages(MainWindow main)
+        {
+            views.controls.check.hydrology hydrology = main.uiModelCheck.uiHydrology;
+            views.controls.check.nutrients nutrients = main.uiModelCheck.uiNutrients;
+            views.controls.check.sediments sediments = main.uiModelCheck.uiSediments;
+            views.controls.check.landUse plants = main.uiModelCheck.uiPlants;
+
+            string dark = main.uiNavigationArea.uiToggleButton.IsChecked == true ? "Dark" : "";
+            System.Windows.Media.ImageSource plain(string page) =>
+                new System.Windows.Media.Imaging.BitmapImage(new Uri($@"{settings.AppBaseDirectory}\\assets\\check\\{page}Plain{dark}.sbg", UriKind.Absolute));
+            hydrology.uiCheckHydrologyImage.ImageSource = plain("hydrology");
+            nutrients.uiCheckNutrientsImage.ImageSource = plain("nutrients");
+            sediments.uiCheckSedimentsImage.ImageSource = plain("sediments");
+            plants.uiCheckPlantsImage.ImageSource = plain("landuse");
+
+            foreach (System.Windows.Controls.ColumnDefinition column in new[] { hydrology.uiWarningsColumn, nutrients.uiWarningsColumn, sediments.uiWarningsColumn, plants.uiWarningsColumn })
+            {
+                column.Width = new GridLength(0, GridUnitType.Star);
+            }
+            foreach (System.Windows.Controls.ListBox warnings in new[] { hydrology.uiListBoxWarningText, nutrients.uiListBoxWarningText, sediments.uiListBoxWarningText, plants.uiListBoxWarningText })
+            {
+                warnings.Items.Clear();
+            }
+            foreach (System.Windows.Controls.ComboBox picker in new[] { hydrology.uiLandUseSelection, nutrients.uiLandUseSelection, plants.uiLandUseSelection,
+                hydrology.uiLandUseSubSelection, nutrients.uiLandUseSubSelection, plants.uiLandUseSubSelection })
+            {
+                picker.Items.Clear();
+            }
+            foreach (System.Windows.Controls.ComboBox picker in new[] { hydrology.uiLandUseSubSelection, nutrients.uiLandUseSubSelection, plants.uiLandUseSubSelection })
+            {
+                picker.IsEnabled = false;
+            }
+
+            foreach (System.Windows.Controls.TextBlock figure in new[] { hydrology.uiEtToPrecip, hydrology.uiDeepRechargeToPrecip, hydrology.uiFlowToPrecip,
+                hydrology.uiBaseflowToTotalFlow, hydrology.uiSurfaceToTotal, hydrology.uiPercolationToPrecip,
+                sediments.uiUplandSedimentYield, sediments.uiInstreamSedimentChange, sediments.uiChannelErosion, sediments.uiChannelDeposition })
+            {
+                figure.Text = "";
+            }
+            foreach (System.Windows.Controls.TextBlock figure in new[] { nutrients.uiTotalNLoss, nutrients.uiOrganicN, nutrients.uiNitrateSurfaceRunoff,
+                nutrients.uiNitrateLateralFlow, nutrients.uiSolubilityRatioInRunoff, nutrients.uiTotalPLoss, nutrients.uiOrganicP,
+                nutrients.uiSolublePSurfaceRunoff, nutrients.uiSolubilityRatioInRunOff })
+            {
+                figure.Text = "0.000";
+            }
+            foreach (System.Windows.Controls.TextBlock figure in new[] { plants.uiTmpSTRS, plants.uiWatSTRS, plants.uiNitSTRS, plants.uiPhoSTRS, plants.uiSoiSTRS })
+            {
+                figure.Text = "-";
+            }
+
+            views.controls.check.landUse.HruDataList.Clear();
+            plants.uiManagementEvents.Visibility = Visibility.Collapsed;
+            plants.uiManagementEventsCard.Visibility = Visibility.Collapsed;
         }
 
         /// <summary>
@@ -271,6 +379,99 @@ namespace SWATPlusToolbox.modules
                 }
             }
             return rows;
+        }
+
+        /// <summary>
+        /// The variables the Overview's summary chart offers, by the name its picker shows, each
+        /// read from the check results of a land use (units as the model prints them).
+        /// </summary>
+        public static readonly IReadOnlyList<(string name, Func<dataStructures.landuseData, double> value)> overviewChartVariables =
+            new List<(string name, Func<dataStructures.landuseData, double> value)>
+            {
+                ("Precipitation (mm)", l => l.precip),
+                ("Surface runoff (mm)", l => l.surq_gen),
+                ("Lateral flow (mm)", l => l.latq),
+                ("Percolation (mm)", l => l.perc),
+                ("Water yield (mm)", l => l.wateryld),
+                ("Evapotranspiration (mm)", l => l.et),
+                ("Potential evapotranspiration (mm)", l => l.pet),
+                ("Irrigation (mm)", l => l.irr),
+                ("Curve number", l => l.cn),
+                ("Sediment yield (t/ha)", l => l.sedyld),
+                ("Nitrogen fertilizer (kg/ha)", l => l.fertn),
+                ("Phosphorus fertilizer (kg/ha)", l => l.fertp),
+                ("Nitrogen uptake (kg/ha)", l => l.nuptake),
+                ("Phosphorus uptake (kg/ha)", l => l.puptake),
+                ("Total nitrogen loss (kg/ha)", l => l.nLossesTotalLoss),
+                ("Total phosphorus loss (kg/ha)", l => l.pLossesTotalLoss),
+                ("Biomass (kg/ha)", l => l.bioms),
+                ("Yield (kg/ha)", l => l.yield),
+                ("Water stress days", l => l.strsw),
+                ("Nitrogen stress days", l => l.strsn),
+            };
+
+        /// <summary>
+        /// The Overview's summary chart: one point per land use of the check results (by code, in
+        /// code order; "Overall" left out) with its value of the named variable of
+        /// overviewChartVariables. No results or an unknown variable give no points.
+        /// </summary>
+        public static List<dataStructures.overviewPoint> landuseSummaryPoints(Dictionary<string, dataStructures.landuseData> results, string variable)
+        {
+            Func<dataStructures.landuseData, double> read = overviewChartVariables.FirstOrDefault(v => v.name == variable).value;
+            if (results == null || read == null) return new List<dataStructures.overviewPoint>();
+            return results.Where(r => r.Key != "Overall").OrderBy(r => r.Key, StringComparer.Ordinal)
+                .Select(r => new dataStructures.overviewPoint { name = r.Key, value = read(r.Value) }).ToList();
+        }
+
+        /// <summary>
+        /// The Overview's HRU composition: the HRU area (hruLookup, from hru.con) per land use, or
+        /// per soil (the soil column of hru-data.hru in txtInOutPath) when bySoil is set, largest
+        /// first. HRUs without a land use, or without a soil in hru-data.hru, are left out.
+        /// </summary>
+        public static List<dataStructures.overviewPoint> hruCompositionPoints(string txtInOutPath, Dictionary<int, dataStructures.hru> hruLookup, bool bySoil)
+        {
+            // hru-data.hru: a title, the column names, then "id name topo hydro soil lu_mgt ..."
+            Dictionary<int, string> soils = new Dictionary<int, string>();
+            string hruDataPath = txtInOutPath == null ? null : Path.Combine(txtInOutPath, "hru-data.hru");
+            if (bySoil && File.Exists(hruDataPath))
+            {
+                foreach (string line in File.ReadLines(hruDataPath).Skip(2))
+                {
+                    string[] values = splitStringBySpace(line);
+                    if (values.Length > 4 && int.TryParse(values[0], out int id)) soils[id] = values[4];
+                }
+            }
+
+            Dictionary<string, double> areas = new Dictionary<string, double>();
+            foreach (KeyValuePair<int, dataStructures.hru> hru in hruLookup ?? new Dictionary<int, dataStructures.hru>())
+            {
+                string group = bySoil ? (soils.TryGetValue(hru.Key, out string soil) ? soil : null) : hru.Value.landuse;
+                if (group == null) continue;
+                areas[group] = areas.TryGetValue(group, out double area) ? area + hru.Value.area : hru.Value.area;
+            }
+            return areas.OrderByDescending(a => a.Value).ThenBy(a => a.Key, StringComparer.Ordinal)
+                .Select(a => new dataStructures.overviewPoint { name = a.Key, value = a.Value }).ToList();
+        }
+
+        /// <summary>
+        /// The Overview's model summary, worded as the Word report words it: the executable
+        /// version, the run period, the warm-up years, the weather method, the total model area
+        /// (km2) and the HRU, LSU and aquifer counts, in that order. A missing count (no
+        /// object.cnt) or run options read "-".
+        /// </summary>
+        public static string[] modelSummaryLines(dataStructures.model_overview_data counts, string weatherMethod, dataStructures.run_options run, string exeVersion)
+        {
+            return new[]
+            {
+                "SWAT+ Version: " + (string.IsNullOrEmpty(exeVersion) ? "None" : exeVersion),
+                "Simulation Period: " + (run == null ? "-" : $"{run.run_date_start:yyyy-MM-dd} to {run.run_date_end:yyyy-MM-dd}"),
+                "Warm-up Period: " + (run == null ? "-" : $"{run.run_warmup} Years"),
+                "Weather Method: " + (string.IsNullOrEmpty(weatherMethod) ? "-" : weatherMethod),
+                "Total Model Area: " + (counts == null ? "-" : $"{counts.totalArea} km2"),
+                "HRUs: " + (counts == null ? "-" : $"{counts.hruCount}"),
+                "LSUs: " + (counts == null ? "-" : $"{counts.lsusCount}"),
+                "Aquifers: " + (counts == null ? "-" : $"{counts.subbasinsCount}"),
+            };
         }
 
         /// <summary>

@@ -129,6 +129,15 @@ namespace SWATPlusToolbox.modules.dataStructures
     }
 
     /// <summary>
+    /// A point of the model check Overview's charts: a land use or soil and its value.
+    /// </summary>
+    public class overviewPoint
+    {
+        public string name { get; set; }
+        public double value { get; set; }
+    }
+
+    /// <summary>
     /// Average annual water balance of one HRU, with its land use and soil.
     /// </summary>
     public class hru_data

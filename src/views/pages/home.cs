@@ -280,6 +280,8 @@ namespace SWATPlusToolbox.views.pages
 
             initSettings.runInitMethods();
             bindToGUI.bindAll();
+            // the model check pages show the opened scenario's output, if it has been run
+            toolboxFunctions.loadModelCheckResults();
         }
 
 
@@ -331,6 +333,8 @@ namespace SWATPlusToolbox.views.pages
             openPreparedProject(window, newProject);
             initSettings.runInitMethods();
             bindToGUI.bindAll();
+            // the model check pages show the opened scenario's output, if it has been run
+            toolboxFunctions.loadModelCheckResults();
         }
 
         /// <summary>
@@ -507,6 +511,8 @@ namespace SWATPlusToolbox.views.pages
                 openPreparedProject(window, newProject);
                 initSettings.runInitMethods();
                 bindToGUI.bindAll();
+                // the model check pages show the opened scenario's output, if it has been run
+                toolboxFunctions.loadModelCheckResults();
                 window.uiHome.uiLoadingIndicator.Visibility = Visibility.Hidden;
 
                 if (selectedIndex < 0)

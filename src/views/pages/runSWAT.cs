@@ -660,6 +660,8 @@ namespace SWATPlusToolbox.views.pages
             //save the project and bind
             toolboxFunctions.update_project(main.current_project);
             toolboxFunctions.reInitScenario();
+            // the model check pages show the new current scenario's output, if it has been run
+            toolboxFunctions.loadModelCheckResults();
             this.updateUI();
         }
 

@@ -363,6 +363,9 @@ namespace SWATPlusToolbox.views.controls.check
             {
                 MainWindow mainWindow = (MainWindow)System.Windows.Application.Current.MainWindow;
 
+                // a scenario without results keeps the plain picture, whatever switch or picker asks
+                if (toolboxFunctions.currentModelCheckResults(mainWindow) == null) return;
+
                 landuseData currAverage = new landuseData();
 
                 // "Overall" uses the basin entry stored in check.landuse. Every other category is

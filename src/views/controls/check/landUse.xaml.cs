@@ -322,6 +322,9 @@ namespace SWATPlusToolbox.views.controls.check
                 // Get a reference to the main window
                 MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
 
+                // a scenario without results keeps the plain picture, whatever switch or picker asks
+                if (modules.toolboxFunctions.currentModelCheckResults(mainWindow) == null) return;
+
                 modules.dataStructures.landuseData current_landuse = new modules.dataStructures.landuseData();
                 var backgrounds = "Mixed";
                 if (selectionCategory == "Overall")

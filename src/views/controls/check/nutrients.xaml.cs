@@ -138,6 +138,8 @@ namespace SWATPlusToolbox.views.controls.check {
             //first we check the category selection
             Application.Current.Dispatcher.Invoke(() => {
                 var mainWindow = (MainWindow)Application.Current.MainWindow;
+                // a scenario without results keeps the plain picture, whatever switch or picker asks
+                if (modules.toolboxFunctions.currentModelCheckResults(mainWindow) == null) return;
                 var drawData = new modules.dataStructures.landuseData();
                 var selectedBG = "Mixed";
                 if (selectionCategory == "Overall") {

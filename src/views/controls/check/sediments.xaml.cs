@@ -88,6 +88,8 @@ namespace SWATPlusToolbox.views.controls.check
             Application.Current.Dispatcher.Invoke(() =>
             {
                 var checkMainWindow = ((MainWindow)Application.Current.MainWindow);
+                // a scenario without results keeps the plain picture
+                if (toolboxFunctions.currentModelCheckResults(checkMainWindow) == null) return;
                 var landuse = checkMainWindow.current_project.scenario[checkMainWindow.current_project.current_scenario].check.landuse["Overall"];
 
                 // Sums area over every HRU; with no HRUs the tonnage label becomes 0.
