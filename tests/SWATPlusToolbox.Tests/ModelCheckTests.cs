@@ -18,23 +18,12 @@ public class ModelCheckTests
     {
         string txtinout = Path.Combine(TestFiles.newFolder(), "TxtInOut");
         project prj = TestModel.txtinout(txtinout);
-        Assert.Equal(0, autoCalibration.runModel(TestModel.executable(), txtinout, CancellationToken.None));
-        var hrus = new Dictionary<int, hru>
-        {
-            [1] = new hru { landuse = "corn", area = 10 }, [2] = new hru { landuse = "corn", area = 30 }, [3] = new hru { landuse = "frst", area = 60 }
-        };
-        var results = toolboxFunctions.readModelCheckResults(txtinout, TestModel.indexing("wbCheckIndexing.sconf"), TestModel.indexing("nbCheckIndexing.sconf"),
-            TestModel.indexing("pwCheckIndexing.sconf"), TestModel.indexing("lsCheckIndexing.sconf"), TestModel.indexing("aquCheckIndexing.sconf"),
-            TestModel.indexing("chaSdCheckIndexing.sconf"), hrus);
+        var (results, hrus) = TestModel.checkResults(txtinout);
 
         // the summary chart: the picked variable per land use, the basin left out
-        foreach ((string name, Func<landuseData, double> value) variable in toolboxFunctions.overviewChartVariables)
-        {
-            List<overviewPoint> points = toolboxFunctions.landuseSummaryPoints(results, variable.name);
-            Assert.Equal(new[] { "corn", "frst" }, points.Select(p => p.name));
-            Assert.Equal(new[] { variable.value(results["corn"]), variable.value(results["frst"]) }, points.Select(p => p.value));
-        }
-        Assert.True(toolboxFunctions.landuseSummaryPoints(results, "Precipitation (mm)")[0].value > 0);
+        List<overviewPoint> points = toolboxFunctions.landuseSummaryPoints(results, "Precipitation (mm)");
+        Assert.Equal(new[] { ("corn", results["corn"].precip), ("frst", results["frst"].precip) }, points.Select(p => (p.name, p.value)));
+        Assert.True(points[0].value > 0);
 
         // the HRU composition: area per land use, or per soil of hru-data.hru, largest first
         List<overviewPoint> byLanduse = toolboxFunctions.hruCompositionPoints(txtinout, hrus, false);

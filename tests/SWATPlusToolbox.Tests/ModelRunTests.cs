@@ -83,15 +83,7 @@ public class ModelRunTests
     {
         string txtinout = Path.Combine(TestFiles.newFolder(), "TxtInOut");
         TestModel.txtinout(txtinout);
-        Assert.Equal(0, autoCalibration.runModel(TestModel.executable(), txtinout, CancellationToken.None));
-        var hrus = new Dictionary<int, hru>
-        {
-            [1] = new hru { landuse = "corn", area = 10 }, [2] = new hru { landuse = "corn", area = 30 }, [3] = new hru { landuse = "frst", area = 60 }
-        };
-
-        var results = toolboxFunctions.readModelCheckResults(txtinout, TestModel.indexing("wbCheckIndexing.sconf"), TestModel.indexing("nbCheckIndexing.sconf"),
-            TestModel.indexing("pwCheckIndexing.sconf"), TestModel.indexing("lsCheckIndexing.sconf"), TestModel.indexing("aquCheckIndexing.sconf"),
-            TestModel.indexing("chaSdCheckIndexing.sconf"), hrus);
+        var (results, hrus) = TestModel.checkResults(txtinout);
 
         Assert.Equal(new[] { "Overall", "corn", "frst" }, results.Keys.OrderBy(k => k, StringComparer.Ordinal));
         Assert.Equal(40, results["corn"].area);

@@ -57,6 +57,21 @@ internal static class TestModel
         return prj;
     }
 
+    /// <summary>
+    /// Runs the model stand-in in a TxtInOut made by txtinout and reads its model check results with
+    /// the HRUs (by land use and area) that the program's HRU lookup would hold.
+    /// </summary>
+    public static (Dictionary<string, SWATPlusToolbox.modules.dataStructures.landuseData>, Dictionary<int, SWATPlusToolbox.modules.dataStructures.hru>) checkResults(string txtinoutDir)
+    {
+        Xunit.Assert.Equal(0, SWATPlusToolbox.modules.algorithms.autoCalibration.runModel(executable(), txtinoutDir, CancellationToken.None));
+        var hrus = new Dictionary<int, SWATPlusToolbox.modules.dataStructures.hru>
+        {
+            [1] = new() { landuse = "corn", area = 10 }, [2] = new() { landuse = "corn", area = 30 }, [3] = new() { landuse = "frst", area = 60 }
+        };
+        return (SWATPlusToolbox.modules.toolboxFunctions.readModelCheckResults(txtinoutDir, indexing("wbCheckIndexing.sconf"), indexing("nbCheckIndexing.sconf"),
+            indexing("pwCheckIndexing.sconf"), indexing("lsCheckIndexing.sconf"), indexing("aquCheckIndexing.sconf"), indexing("chaSdCheckIndexing.sconf"), hrus), hrus);
+    }
+
     /// <summary>A name,index file of assets/config/check.</summary>
     public static Dictionary<string, int> indexing(string name) =>
         File.ReadLines(Path.Combine(AppContext.BaseDirectory, "assets", "config", "check", name))

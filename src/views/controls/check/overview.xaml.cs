@@ -1,12 +1,19 @@
+using ICSharpCode.SharpZipLib.Zip;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
+using Color = System.Windows.Media.Color;
 using UserControl = System.Windows.Controls.UserControl;
+using static SWATPlusToolbox.modules.settings;
 using SWATPlusToolbox.modules;
 using SWATPlusToolbox.modules.dataStructures;
+using Syncfusion.UI.Xaml.Charts;
+using Label = System.Windows.Controls.Label;
+using static SWATPlusToolbox.modules.toolboxFunctions;
 
 namespace SWATPlusToolbox.views.controls.check
 {
@@ -19,6 +26,8 @@ namespace SWATPlusToolbox.views.controls.check
     {
         public overview()
         {
+            // Builds the named elements declared in overview.xaml; the handlers below are wired to
+            // them there.
             InitializeComponent();
             foreach ((string name, Func<landuseData, double> value) variable in toolboxFunctions.overviewChartVariables)
             {
