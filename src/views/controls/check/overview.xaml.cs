@@ -55,21 +55,21 @@ namespace SWATPlusToolbox.views.controls.check
                 {
                     foreach (TextBlock line in summary) line.Text = "";
                     summary_number_of_hrus.Text = "";
-                    ui_columns_series.ItemsSource = null;
-                    hru_composition_sumary_chart.ItemsSource = null;
-                    return;
+                }
+                else
+                {
+                    project prj = main.current_project;
+                    // both readers report a missing file in a dialog, so they are asked only when
+                    // their file is there; without weather-sta.cli the model generates the weather
+                    model_overview_data counts = File.Exists(Path.Combine(txtInOutPath, "object.cnt")) ? toolboxFunctions.getModelCountData(prj) : null;
+                    string weather = File.Exists(Path.Combine(txtInOutPath, "weather-sta.cli")) ? toolboxFunctions.getWeatherMethod(prj) : "Simulated";
+
+                    string[] lines = toolboxFunctions.modelSummaryLines(counts, weather, prj.scenario[prj.current_scenario].run_options, prj.exe_version);
+                    for (int i = 0; i < summary.Length; i++) summary[i].Text = lines[i];
+                    summary_number_of_hrus.Text = $"Number of HRUs: {main.hruDataLookup.Count}";
                 }
 
-                project prj = main.current_project;
-                // both readers report a missing file in a dialog, so they are asked only when
-                // their file is there; without weather-sta.cli the model generates the weather
-                model_overview_data counts = File.Exists(Path.Combine(txtInOutPath, "object.cnt")) ? toolboxFunctions.getModelCountData(prj) : null;
-                string weather = File.Exists(Path.Combine(txtInOutPath, "weather-sta.cli")) ? toolboxFunctions.getWeatherMethod(prj) : "Simulated";
-
-                string[] lines = toolboxFunctions.modelSummaryLines(counts, weather, prj.scenario[prj.current_scenario].run_options, prj.exe_version);
-                for (int i = 0; i < summary.Length; i++) summary[i].Text = lines[i];
-                summary_number_of_hrus.Text = $"Number of HRUs: {main.hruDataLookup.Count}";
-
+                // both charts empty themselves without a project or results
                 drawSummaryChart();
                 drawComposition();
             });
