@@ -51,4 +51,17 @@ public class SearchAlgorithmTests
         search.run((iteration, candidates) => candidates.Select(x => Math.Abs(x[0] - 3) + Math.Abs(x[1] + 2)).ToArray());
         Assert.True(search.bestScore < search.history.First().score);
     }
+
+    [Fact]
+    public void each_process_bar_stands_where_the_sensitivity_page_opens_its_own()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "SWATPlusToolbox.sln"))) dir = Path.GetDirectoryName(dir)!;
+        string[] places(string xaml, string name) => System.Text.RegularExpressions.Regex
+            .Matches(File.ReadAllText(Path.Combine(dir, "src", "views", xaml)), "x:Name=\"" + name + "(\\d+)\" (Grid.Row=\"\\d+\" Grid.Column=\"\\d+\")")
+            .OrderBy(m => int.Parse(m.Groups[1].Value)).Select(m => m.Groups[2].Value).ToArray();
+        string[] automatic = places(Path.Combine("controls", "parallelProgress.xaml"), "ui_progress_process_");
+        Assert.Equal(192, automatic.Length);
+        Assert.Equal(places(Path.Combine("pages", "sensitivityAnalysis.xaml"), "ui_sensitivity_progress_"), automatic);
+    }
 }
