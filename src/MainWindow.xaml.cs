@@ -102,11 +102,10 @@ namespace SWATPlusToolbox
         {
             InitializeComponent();
 
-            // start-up: theme, executables, cores and recent projects, then the home page
+            // start-up: theme, executables and cores, then the home page with the recent projects
             toolboxFunctions.setThemeFromSettingsFile();
             availableExes = toolboxFunctions.loadAvailableExecutables();
             numberOfAvailableCores = toolboxFunctions.loadAvailableThreads();
-            recent_projects = toolboxFunctions.loadRecentProjects();
             // the part of runInitMethods that needs no open project; the rest runs when one opens
             bindToGUI.bindHomePage(false);
             initSettings.initParameters();

@@ -557,6 +557,8 @@ public static class bindToGUI
                 }
             }
 
+            main.uiSensitivityAnalysis.ui_sensitivity_observation_selection.ItemsSource = main.current_project.current_observations;
+
             // This property is read before the null checks inside both branches, so
             // sensivity_settings must be non-null by the time the method reaches this point.
             if (main.current_project.scenario[main.current_project.current_scenario].sensivity_settings.use_observations)
@@ -594,10 +596,6 @@ public static class bindToGUI
                     main.uiSensitivityAnalysis.ui_sensitivity_observation_selection.Visibility = Visibility.Hidden;
                 }
             }
-            // The observation selection ItemsSource is assigned after the selection loop above.
-            // That loop therefore walks the items left over from the previous bind.
-            main.uiSensitivityAnalysis.ui_sensitivity_observation_selection.ItemsSource = main.current_project.current_observations;
-
             main.uiSensitivityAnalysis.ui_sensitivity_observation_selection.ItemsSource = main.current_project.current_observations;
             main.uiSensitivityAnalysis.ui_sensitivity_observation_selection.DisplayMemberPath = "chart_name";
             main.uiSensitivityAnalysis.ui_sensitivity_observation_selection.SelectedValuePath = "chart_name";
@@ -666,6 +664,16 @@ public static class bindToGUI
 
             main.uiSensitivityAnalysis.ui_sensitivity_select_obs_object.Text = main.current_project.scenario[main.current_project.current_scenario].sensivity_settings.object_number.ToString();
             main.uiSensitivityAnalysis.ui_sensitivity_seed_box.Text = main.current_project.scenario[main.current_project.current_scenario].sensivity_settings.seed.ToString();
+            main.uiSensitivityAnalysis.ui_sensitivity_samples_box.Text = main.current_project.scenario[main.current_project.current_scenario].sensivity_settings.number_of_samples.ToString();
+            foreach (ComboBoxItem item in main.uiSensitivityAnalysis.uiSensitivityObjectiveFunctionSelection.Items)
+            {
+                // stored in lower case, listed in upper case
+                if (item.Content.ToString() == (main.current_project.scenario[main.current_project.current_scenario].sensivity_settings.objective_function ?? "nse").ToUpper())
+                {
+                    main.uiSensitivityAnalysis.uiSensitivityObjectiveFunctionSelection.SelectedItem = item;
+                    break;
+                }
+            }
             MaterialDesignThemes.Wpf.HintAssist.SetHelperText(main.uiSensitivityAnalysis.ui_sensitivity_seed_box, $"{main.current_project.scenario[main.current_project.current_scenario].sensivity_settings.number_of_samples} Samples");
 
             // Available CPUs
@@ -894,6 +902,26 @@ public static class bindToGUI
             }
         }
 
+        bindAutoCalibrationAlgorithm(main);
+        bindAutoCalibrationBestScore(main);
+
+        // Bind Results
+        main.uiCalibration.uiCalibrationAutomatic.ui_calibration_auto_parameters.ItemsSource = main.current_project.scenario[main.current_project.current_scenario].current_parameters;
+        main.uiCalibration.uiCalibrationAutomatic.ui_calibration_auto_parameters.Items.Refresh();
+        main.uiCalibration.uiCalibrationAutomatic.ui_calibration_automatic_performance.ItemsSource = main.current_project.current_observations;
+        main.uiCalibration.uiCalibrationAutomatic.ui_calibration_automatic_performance.DataContext = main.current_project.current_observations;
+        main.uiCalibration.uiCalibrationAutomatic.ui_calibration_automatic_performance.Items.Refresh();
+
+        //Final bindings   
+        main.uiCalibration.uiCalibrationAutomatic.updateCalibrationResumeVisibility();
+    }
+
+    /// <summary>
+    /// Shows the settings and status tabs, refined-range columns and iterations bar of the
+    /// current scenario's algorithm.
+    /// </summary>
+    public static void bindAutoCalibrationAlgorithm(MainWindow main)
+    {
         // check auto cal variables
         switch ((main.current_project.scenario[main.current_project.current_scenario].auto_cal_config.algorithm))
         {
@@ -948,7 +976,14 @@ public static class bindToGUI
                     break;
                 }
         }
+    }
 
+    /// <summary>
+    /// Shows the best objective value of the current objective function (the weighted one in
+    /// multi-site mode) and, for a single site, only that score's column.
+    /// </summary>
+    public static void bindAutoCalibrationBestScore(MainWindow main)
+    {
         if(!main.current_project.scenario[main.current_project.current_scenario].auto_cal_config.multi_site)
         {  
             // objective_function must be non-null here. An unrecognised name leaves the label and
@@ -1020,16 +1055,6 @@ public static class bindToGUI
             // per-metric grids is left as it was.
             main.uiCalibration.uiCalibrationAutomatic.ui_calibration_automatic_best_obj_function_label.Text = $"Best Weigthed Objective FX: {((!double.IsNaN(main.current_project.scenario[main.current_project.current_scenario].auto_cal_config.best_objective_fx_value))? main.current_project.scenario[main.current_project.current_scenario].auto_cal_config.best_objective_fx_value : (object)" - ")}";
         }
-
-        // Bind Results
-        main.uiCalibration.uiCalibrationAutomatic.ui_calibration_auto_parameters.ItemsSource = main.current_project.scenario[main.current_project.current_scenario].current_parameters;
-        main.uiCalibration.uiCalibrationAutomatic.ui_calibration_auto_parameters.Items.Refresh();
-        main.uiCalibration.uiCalibrationAutomatic.ui_calibration_automatic_performance.ItemsSource = main.current_project.current_observations;
-        main.uiCalibration.uiCalibrationAutomatic.ui_calibration_automatic_performance.DataContext = main.current_project.current_observations;
-        main.uiCalibration.uiCalibrationAutomatic.ui_calibration_automatic_performance.Items.Refresh();
-
-        //Final bindings   
-        main.uiCalibration.uiCalibrationAutomatic.updateCalibrationResumeVisibility();
     }
 
     /// <summary>

@@ -116,18 +116,27 @@ namespace SWATPlusToolbox.modules
         /// </summary>
         public static extraction_object extractionObject(Dictionary<string, extraction_selector> extractable, observation obs)
         {
+            return extractionObject(extractable, obs.observed_variable, obs.chart_name, obs.object_type, obs.number, obs.timestep, obs.tsteps);
+        }
+
+        /// <summary>
+        /// Where the simulated series of a variable at a spatial level, object and time step is
+        /// read, from the observations page's extractable variables.
+        /// </summary>
+        public static extraction_object extractionObject(Dictionary<string, extraction_selector> extractable, string variable, string friendlyName, string level, int number, string timestep, int tsteps = 0)
+        {
             extraction_object eo = new extraction_object
             {
-                variable = obs.observed_variable,
-                friendly_name = obs.chart_name,
-                level = obs.object_type,
-                filename_prefix = extractable[obs.observed_variable].levels[obs.object_type],
-                column = extractable[obs.observed_variable].column[obs.object_type],
-                object_number = obs.number,
-                timestep = obs.timestep,
-                tsteps = obs.tsteps
+                variable = variable,
+                friendly_name = friendlyName,
+                level = level,
+                filename_prefix = extractable[variable].levels[level],
+                column = extractable[variable].column[level],
+                object_number = number,
+                timestep = timestep,
+                tsteps = tsteps
             };
-            eo.full_filename = eo.filename_prefix + instanceDefaults.timesteps[obs.timestep] + ".txt";
+            eo.full_filename = eo.filename_prefix + instanceDefaults.timesteps[timestep] + ".txt";
             return eo;
         }
 

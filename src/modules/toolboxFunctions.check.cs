@@ -75,7 +75,7 @@ namespace SWATPlusToolbox.modules
         {
             dataStructures.project prj = main.current_project;
             if (prj?.project_name == null) return null;
-            return Path.GetFullPath(Path.Combine(prj.base_path, prj.scenario[prj.current_scenario].scenario_txtinout));
+            return algorithms.sensitivityRun.scenarioTxtInOut(prj, prj.current_scenario);
         }
 
         /// <summary>
@@ -349,15 +349,21 @@ namespace SWATPlusToolbox.modules
             entry.pLossesTotalLoss = entry.sedorgp + entry.surqsolp;
             entry.pLossesSolubilityRatio = entry.pLossesTotalLoss > 0 ? entry.surqsolp / entry.pLossesTotalLoss : 0;
 
-            // the water balance ratios, as the hydrology page works them out for an average
+            setWaterBalanceRatios(entry);
+            return entry;
+        }
+
+        /// <summary>
+        /// The water balance ratios of an entry (or of an average) from its figures.
+        /// </summary>
+        public static void setWaterBalanceRatios(dataStructures.landuseData entry)
+        {
             entry.percoToPrecip = entry.perc / entry.precip;
             entry.seepToPrecip = entry.aqu_seep / entry.precip;
             entry.totalFlowToPrecip = (entry.surq_gen + entry.latq + entry.aqu_flo_cha) / entry.precip;
             entry.etToPrecip = entry.et / entry.precip;
             entry.baseflowToTotal = entry.aqu_flo_cha / (entry.surq_gen + entry.latq + entry.aqu_flo_cha);
             entry.surfaceflowToTotal = entry.surq_gen / (entry.surq_gen + entry.latq + entry.aqu_flo_cha);
-
-            return entry;
         }
 
         /// <summary>

@@ -16,12 +16,7 @@ namespace SWATPlusToolbox.modules
         /// </summary>
         public static void set_up_maps(string ogr2ogrPath, string outputFormat, string targetSrs, string outputPath, string sourcePath)
         {
-            List<string> arguments = new List<string> { "-f", outputFormat };
-            if (!string.IsNullOrEmpty(targetSrs))
-            {
-                arguments.Add("-t_srs");
-                arguments.Add(targetSrs);
-            }
+            List<string> arguments = ogrArguments(outputFormat, targetSrs);
             arguments.Add(outputPath);
             arguments.Add(sourcePath);
             run_ogr2ogr(ogr2ogrPath, arguments);
@@ -39,12 +34,7 @@ namespace SWATPlusToolbox.modules
         public static void create_channel_dbf(string ogr2ogrPath, string outputFormat, string targetSrs, string channelsShapefile, string outletsJson, string outletsShapefile)
         {
             // The end points are taken in the source coordinates; -t_srs reprojects the result.
-            List<string> jsonArguments = new List<string> { "-f", outputFormat };
-            if (!string.IsNullOrEmpty(targetSrs))
-            {
-                jsonArguments.Add("-t_srs");
-                jsonArguments.Add(targetSrs);
-            }
+            List<string> jsonArguments = ogrArguments(outputFormat, targetSrs);
             jsonArguments.AddRange(new[]
             {
                 "-dialect", "sqlite",
@@ -74,12 +64,7 @@ namespace SWATPlusToolbox.modules
         /// </summary>
         public static void filterAndDissolve(string ogr2ogrPath, string outputFormat, string targetSrs, string outputPath, string sourcePath, string filterField, string filterValue)
         {
-            List<string> arguments = new List<string> { "-f", outputFormat };
-            if (!string.IsNullOrEmpty(targetSrs))
-            {
-                arguments.Add("-t_srs");
-                arguments.Add(targetSrs);
-            }
+            List<string> arguments = ogrArguments(outputFormat, targetSrs);
             string field = sqlIdentifier(filterField);
             arguments.AddRange(new[]
             {
@@ -151,6 +136,21 @@ namespace SWATPlusToolbox.modules
                 "-where", $"\"resID\" = {sqlLiteral(reservoirId)}",
                 outputShapefile, reservoirsShapefile
             });
+        }
+
+        /// <summary>
+        /// The start of an ogr2ogr command line: the output format, then the target reference
+        /// system when targetSrs is not empty.
+        /// </summary>
+        private static List<string> ogrArguments(string outputFormat, string targetSrs)
+        {
+            List<string> arguments = new List<string> { "-f", outputFormat };
+            if (!string.IsNullOrEmpty(targetSrs))
+            {
+                arguments.Add("-t_srs");
+                arguments.Add(targetSrs);
+            }
+            return arguments;
         }
 
         /// <summary>

@@ -8,8 +8,6 @@ namespace Syncfusion.UI.Xaml.Charts
     public enum NumericalPadding
     {
         Auto,
-        None,
-        Round,
         Additional
     }
 

@@ -7,10 +7,7 @@ namespace Syncfusion.UI.Xaml.Charts
     /// <summary>Where a legend sits around the chart.</summary>
     public enum ChartDock
     {
-        Left,
-        Top,
-        Right,
-        Bottom
+        Top
     }
 
     /// <summary>A chart's legend, listing the series by their Label.</summary>

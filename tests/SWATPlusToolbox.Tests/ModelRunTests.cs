@@ -44,12 +44,11 @@ public class ModelRunTests
         project prj = TestModel.txtinout(txtinout);
         var average = new extraction_object { full_filename = "channel_sd_aa.txt", column = 47, object_number = 1, timestep = "Average" };
 
-        double simulated = runAndExtract(prj, txtinout, average).Single().Value;
+        Dictionary<DateTime, double> simulated = runAndExtract(prj, txtinout, average);
         // an average observation as the time-series export writes one: 1 January of the run's last year
-        File.WriteAllLines(prj.base_path + "\\obs.csv", new[] { "Date,Value", "01/01/2002," + (simulated * 2).ToString(System.Globalization.CultureInfo.InvariantCulture) });
+        File.WriteAllLines(prj.base_path + "\\obs.csv", new[] { "Date,Value", "01/01/2002," + (simulated.Single().Value * 2).ToString(System.Globalization.CultureInfo.InvariantCulture) });
 
-        performanceMetrics metrics = timeseriesEvaluation.scoreSeries(timeseriesEvaluation.extractObserved(prj.base_path, "obs.csv", "Average"),
-            toolboxFunctions.extract_simulated(average, prj), "Average");
+        performanceMetrics metrics = timeseriesEvaluation.scoreSeries(timeseriesEvaluation.extractObserved(prj.base_path, "obs.csv", "Average"), simulated, "Average");
         Assert.Equal(50, metrics.pbias, 6);
     }
 

@@ -55,10 +55,8 @@ public class SearchAlgorithmTests
     [Fact]
     public void each_process_bar_stands_where_the_sensitivity_page_opens_its_own()
     {
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "SWATPlusToolbox.sln"))) dir = Path.GetDirectoryName(dir)!;
         string[] places(string xaml, string name) => System.Text.RegularExpressions.Regex
-            .Matches(File.ReadAllText(Path.Combine(dir, "src", "views", xaml)), "x:Name=\"" + name + "(\\d+)\" (Grid.Row=\"\\d+\" Grid.Column=\"\\d+\")")
+            .Matches(File.ReadAllText(Path.Combine(TestFiles.repoRoot(), "src", "views", xaml)), "x:Name=\"" + name + "(\\d+)\" (Grid.Row=\"\\d+\" Grid.Column=\"\\d+\")")
             .OrderBy(m => int.Parse(m.Groups[1].Value)).Select(m => m.Groups[2].Value).ToArray();
         string[] automatic = places(Path.Combine("controls", "parallelProgress.xaml"), "ui_progress_process_");
         Assert.Equal(192, automatic.Length);

@@ -15,6 +15,14 @@ internal static class TestFiles
         return dir;
     }
 
+    /// <summary>The folder of SWATPlusToolbox.sln.</summary>
+    public static string repoRoot()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "SWATPlusToolbox.sln"))) dir = Path.GetDirectoryName(dir)!;
+        return dir;
+    }
+
     /// <summary>The same path with '/' separators.</summary>
     public static string unix(string windowsPath) => Regex.Replace(windowsPath.Replace('\\', '/'), "/+", "/").Replace("/./", "/");
 
@@ -27,10 +35,8 @@ internal static class TestModel
     /// <summary>The model stand-in as the program's build places it under assets\executables.</summary>
     public static string executable()
     {
-        string dir = AppContext.BaseDirectory;
-        string configuration = new DirectoryInfo(dir).Parent!.Name;
-        while (!File.Exists(Path.Combine(dir, "SWATPlusToolbox.sln"))) dir = Path.GetDirectoryName(dir)!;
-        return Path.Combine(dir, "src", "bin", configuration, "net10.0-windows", "assets", "executables", "swatplus_standin.exe");
+        string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent!.Name;
+        return Path.Combine(TestFiles.repoRoot(), "src", "bin", configuration, "net10.0-windows", "assets", "executables", "swatplus_standin.exe");
     }
 
     /// <summary>

@@ -46,8 +46,9 @@ namespace SWATPlusToolbox.modules.algorithms
         }
 
         /// <summary>
-        /// One process: a clone of the project whose scenario points at the worker's own copy of
-        /// the TxtInOut, and the best objective value it found.
+        /// One process (numbered from 0 here, from 1 in a sensitivity run): a clone of the project
+        /// whose scenario points at the worker's own copy of the TxtInOut, and the best objective
+        /// value it found.
         /// </summary>
         public class calibrationWorker
         {
@@ -112,13 +113,8 @@ namespace SWATPlusToolbox.modules.algorithms
                 return;
             }
 
-            string exeFile = main.availableExes.FirstOrDefault(exe => exe.version_name == main.current_project.exe_version)?.file_name ?? "";
-            if (exeFile == "" || exeFile == "None")
-            {
-                toolboxFunctions.showInfoDialog("No executable version selected. Please select a SWAT+ Version you want to use.", "Error", "error");
-                return;
-            }
-            string exePath = Path.Combine(settings.AppBaseDirectory, "assets", "executables", exeFile);
+            string exePath = executablePath(main);
+            if (exePath == null) return;
 
             List<calibrationTarget> targets;
             try
@@ -138,8 +134,7 @@ namespace SWATPlusToolbox.modules.algorithms
                 return;
             }
 
-            resume = resume && config.has_resumable_run && config.resume_algorithm == config.algorithm
-                && config.resume_settings_hash == toolboxFunctions.ComputeCalibrationSettingsHash(main.current_project, scenarioKey);
+            resume = resume && hasResumableRun(main.current_project, scenarioKey);
             if (!resume)
             {
                 config.best_objective_fx_value = double.NaN;
@@ -205,10 +200,35 @@ namespace SWATPlusToolbox.modules.algorithms
                 setSettingsState.enableSettings(true);
                 page.ui_calibration_auto_parameters.Items.Refresh();
                 page.ui_calibration_automatic_performance.Items.Refresh();
-                page.showBestScore();
+                bindToGUI.bindAutoCalibrationBestScore(main);
                 page.updateCalibrationResumeVisibility();
                 toolboxFunctions.update_project(main.current_project);
             }
+        }
+
+        /// <summary>
+        /// The executable of the project's model version under assets/executables, or null after
+        /// saying that no version is selected.
+        /// </summary>
+        public static string executablePath(MainWindow main)
+        {
+            string exeFile = main.availableExes.FirstOrDefault(exe => exe.version_name == main.current_project.exe_version)?.file_name ?? "";
+            if (exeFile == "" || exeFile == "None")
+            {
+                toolboxFunctions.showInfoDialog("No executable version selected. Please select a SWAT+ Version you want to use.", "Error", "error");
+                return null;
+            }
+            return Path.Combine(settings.AppBaseDirectory, "assets", "executables", exeFile);
+        }
+
+        /// <summary>
+        /// True when a resume point is stored that was saved with the settings as they are now
+        /// (the settings hash holds the algorithm).
+        /// </summary>
+        public static bool hasResumableRun(project prj, string scenarioKey)
+        {
+            autocalibration config = prj.scenario[scenarioKey].auto_cal_config;
+            return config.has_resumable_run && config.resume_settings_hash == toolboxFunctions.ComputeCalibrationSettingsHash(prj, scenarioKey);
         }
 
         /// <summary>
@@ -272,7 +292,7 @@ namespace SWATPlusToolbox.modules.algorithms
             }
             if (search.startValues != null)
             {
-                search.startValues = search.startValues.Select((v, j) => Math.Min(search.upper[j], Math.Max(search.lower[j], v))).ToArray();
+                search.startValues = search.startValues.Select(search.clamp).ToArray();
             }
 
             var pool = new BlockingCollection<calibrationWorker>(new ConcurrentQueue<calibrationWorker>(workers));
@@ -292,7 +312,7 @@ namespace SWATPlusToolbox.modules.algorithms
                         if (token.IsCancellationRequested) return;
                         scores[i] = objectiveValue(metrics, targets, objective);
                         Interlocked.Increment(ref completedSamples);
-                        report(prj, scenarioKey, worker, iteration, search.totalIterations, candidates[i], metrics, targets, scores[i], maximise);
+                        report(prj, scenarioKey, worker, iteration, search, candidates[i], metrics, targets, scores[i]);
                     }
                     finally
                     {
@@ -344,6 +364,16 @@ namespace SWATPlusToolbox.modules.algorithms
         /// </summary>
         public static Dictionary<string, performanceMetrics> evaluateSet(calibrationWorker worker, double[] values, List<calibrationTarget> targets, string exePath, CancellationToken token, DataReceivedEventHandler errorHandler = null)
         {
+            runSet(worker, values, targets.Select(target => target.extraction.full_filename), exePath, token, errorHandler);
+            return scoreTargets(worker.project, worker.txtInOut, targets);
+        }
+
+        /// <summary>
+        /// Writes a set into the worker's TxtInOut, removes the outputs named (so a failed run is
+        /// not scored on the last run's) and runs the model there.
+        /// </summary>
+        public static void runSet(calibrationWorker worker, double[] values, IEnumerable<string> outputs, string exePath, CancellationToken token, DataReceivedEventHandler errorHandler = null)
+        {
             ObservableCollection<parameter> parameters = worker.project.scenario[worker.project.current_scenario].current_parameters;
             for (int j = 0; j < parameters.Count; j++)
             {
@@ -351,15 +381,12 @@ namespace SWATPlusToolbox.modules.algorithms
             }
             toolboxFunctions.writeParameters(worker.project, true, false);
 
-            // outputs of the last run are removed, so a failed run is not scored on them
-            foreach (calibrationTarget target in targets)
+            foreach (string output in outputs.Select(file => Path.Combine(worker.txtInOut, file)))
             {
-                string output = Path.Combine(worker.txtInOut, target.extraction.full_filename);
                 if (File.Exists(output)) File.Delete(output);
             }
 
             runModel(exePath, worker.txtInOut, token, errorHandler);
-            return scoreTargets(worker.project, worker.txtInOut, targets);
         }
 
         /// <summary>
@@ -477,7 +504,7 @@ namespace SWATPlusToolbox.modules.algorithms
         /// Reports one evaluation: its dotty plot point, the process's progress and improvement
         /// line, and, when it beats the best so far, the best scores and parameter values.
         /// </summary>
-        private static void report(project prj, string scenarioKey, calibrationWorker worker, int iteration, int totalIterations, double[] values, Dictionary<string, performanceMetrics> metrics, List<calibrationTarget> targets, double score, bool maximise)
+        private static void report(project prj, string scenarioKey, calibrationWorker worker, int iteration, searchAlgorithm search, double[] values, Dictionary<string, performanceMetrics> metrics, List<calibrationTarget> targets, double score)
         {
             Application.Current.Dispatcher.Invoke(() =>
             {
@@ -486,35 +513,33 @@ namespace SWATPlusToolbox.modules.algorithms
                 ObservableCollection<parameter> parameters = prj.scenario[scenarioKey].current_parameters;
 
                 List<parameterShadow> parInfo = parameters.Select((p, j) => new parameterShadow { id = p.id, name = p.name, change_type = p.change_type, value = values[j] }).ToList();
-                var run = new Dictionary<string, performanceMetrics>();
-                foreach (var chart in metrics)
+                foreach (performanceMetrics chart in metrics.Values)
                 {
-                    run[chart.Key] = new performanceMetrics { nse = chart.Value.nse, kge = chart.Value.kge, pbias = chart.Value.pbias, mse = chart.Value.mse, rmse = chart.Value.rmse, mare = chart.Value.mare, parInfo = parInfo };
+                    chart.parInfo = parInfo;
                 }
-                config.autoDottyPlots[config.algorithm].Add(run);
+                config.autoDottyPlots[config.algorithm].Add(metrics);
 
-                bool better = !double.IsNaN(score) && (double.IsNaN(config.best_objective_fx_value) || (maximise ? score > config.best_objective_fx_value : score < config.best_objective_fx_value));
-                if (better)
+                if (search.isBetter(score, config.best_objective_fx_value))
                 {
                     config.best_objective_fx_value = score;
-                    config.bestNSE = weighted(targets, t => metrics[t.chart_name].nse);
-                    config.bestKGE = weighted(targets, t => metrics[t.chart_name].kge);
-                    config.bestPBIAS = weighted(targets, t => Math.Abs(metrics[t.chart_name].pbias));
-                    config.bestMSE = weighted(targets, t => metrics[t.chart_name].mse);
-                    config.bestRMSE = weighted(targets, t => metrics[t.chart_name].rmse);
-                    config.bestMARE = weighted(targets, t => metrics[t.chart_name].mare);
+                    config.bestNSE = objectiveValue(metrics, targets, "nse");
+                    config.bestKGE = objectiveValue(metrics, targets, "kge");
+                    config.bestPBIAS = objectiveValue(metrics, targets, "pbias");
+                    config.bestMSE = objectiveValue(metrics, targets, "mse");
+                    config.bestRMSE = objectiveValue(metrics, targets, "rmse");
+                    config.bestMARE = objectiveValue(metrics, targets, "mare");
                     for (int j = 0; j < parameters.Count; j++)
                     {
                         parameters[j].best_cal_parameter = values[j];
                     }
-                    main.uiCalibration.uiCalibrationAutomatic.showBestScore();
+                    bindToGUI.bindAutoCalibrationBestScore(main);
                     main.uiCalibration.uiCalibrationAutomatic.ui_calibration_auto_parameters.Items.Refresh();
                 }
             });
 
-            int percent = totalIterations > 0 ? (int)(100.0 * iteration / totalIterations) : 100;
+            int percent = search.totalIterations > 0 ? (int)(100.0 * iteration / search.totalIterations) : 100;
             progressUpdater.updateProcessProgressInfo(worker.number, percent);
-            if (!double.IsNaN(score) && (double.IsNaN(worker.best) || (maximise ? score > worker.best : score < worker.best)))
+            if (search.isBetter(score, worker.best))
             {
                 worker.best = score;
             }
@@ -541,7 +566,7 @@ namespace SWATPlusToolbox.modules.algorithms
         /// </summary>
         public static List<(project clone, string txtInOut)> copyTxtInOut(project prj, string scenarioKey, string folder, int processes)
         {
-            string source = Path.GetFullPath(Path.Combine(prj.base_path, prj.scenario[scenarioKey].scenario_txtinout));
+            string source = sensitivityRun.scenarioTxtInOut(prj, scenarioKey);
             var files = Directory.GetFiles(source).Where(file => !new[] { ".txt", ".csv" }.Contains(Path.GetExtension(file).ToLower())).ToList();
             var copies = new List<(project clone, string txtInOut)>();
             for (int w = 1; w <= processes; w++)
@@ -583,8 +608,7 @@ namespace SWATPlusToolbox.modules.algorithms
             Dictionary<string, performanceMetrics> metrics = await Task.Run(() =>
             {
                 toolboxFunctions.writeParameters(prj, true, false);
-                string txtInOut = Path.GetFullPath(Path.Combine(prj.base_path, prj.scenario[scenarioKey].scenario_txtinout));
-                runModel(exePath, txtInOut, token, toolboxFunctions.calibrationErrorHandler);
+                runModel(exePath, sensitivityRun.scenarioTxtInOut(prj, scenarioKey), token, toolboxFunctions.calibrationErrorHandler);
                 return token.IsCancellationRequested ? null : timeseriesEvaluation.evaluatePerformance(null, prj);
             });
             if (metrics == null) return;

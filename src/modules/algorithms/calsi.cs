@@ -31,7 +31,6 @@ namespace SWATPlusToolbox.modules.algorithms
 
         public override void run(batchEvaluator evaluate, CancellationToken token = default)
         {
-            bool resuming = startIteration > 0 && startValues != null && !double.IsNaN(startScore);
             if (resuming)
             {
                 setBest(startValues, startScore);

@@ -31,7 +31,7 @@ namespace SWATPlusToolbox.modules.algorithms
 
         public override void run(batchEvaluator evaluate, CancellationToken token = default)
         {
-            if (startIteration > 0 && startValues != null && !double.IsNaN(startScore))
+            if (resuming)
             {
                 // resuming: the best set of the stopped run is the start
                 setBest(startValues, startScore);

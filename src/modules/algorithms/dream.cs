@@ -45,7 +45,6 @@ namespace SWATPlusToolbox.modules.algorithms
 
             // the start: one set per chain, evaluated together
             List<double[]> start = latinHypercube(n, false);
-            bool resuming = startIteration > 0 && startValues != null && !double.IsNaN(startScore);
             if (!resuming) startIteration = 0;
             if (startValues != null) start[0] = (double[])startValues.Clone();
             double[] startScores = evaluateBatch(evaluate, 0, start);

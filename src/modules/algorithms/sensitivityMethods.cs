@@ -65,13 +65,13 @@ namespace SWATPlusToolbox.modules.algorithms
                 case "lhofat":
                     return lhOat(x, y);
                 case "FAST":
-                    return fast(y, p).total;
+                    return fast(y, p);
                 case "RBD_FAST":
                     return rbdFast(x, y);
                 case "DMIM":
                     return delta(x, y);
                 default:
-                    return sobol(y, p).total;
+                    return sobol(y, p);
             }
         }
 
@@ -186,29 +186,27 @@ namespace SWATPlusToolbox.modules.algorithms
         }
 
         /// <summary>
-        /// Sobol' first-order (Saltelli 2010) and total-order (Jansen) indices from the outputs
-        /// of a sobol design: y holds the n outputs of A, of B, then of each AB_i.
+        /// Sobol' total-order (Jansen) indices from the outputs of a sobol design: y holds the n
+        /// outputs of A, of B, then of each AB_i.
         /// </summary>
-        public static (double[] first, double[] total) sobol(double[] y, int p)
+        public static double[] sobol(double[] y, int p)
         {
             int n = y.Length / (p + 2);
             double[] yA = y.Take(n).ToArray();
             double[] yB = y.Skip(n).Take(n).ToArray();
             double variance = variancePopulation(yA.Concat(yB).ToArray());
-            double[] first = new double[p], total = new double[p];
+            double[] total = new double[p];
             for (int i = 0; i < p; i++)
             {
                 double[] yAB = y.Skip((2 + i) * n).Take(n).ToArray();
-                double s1 = 0, st = 0;
+                double st = 0;
                 for (int k = 0; k < n; k++)
                 {
-                    s1 += yB[k] * (yAB[k] - yA[k]);
                     st += (yA[k] - yAB[k]) * (yA[k] - yAB[k]);
                 }
-                first[i] = variance > 0 ? s1 / n / variance : 0;
                 total[i] = variance > 0 ? 0.5 * st / n / variance : 0;
             }
-            return (first, total);
+            return total;
         }
 
         /// <summary>
@@ -254,32 +252,27 @@ namespace SWATPlusToolbox.modules.algorithms
         }
 
         /// <summary>
-        /// Extended FAST first-order and total-order indices from the outputs of a FAST design
-        /// (block i, of n runs, studies parameter i): the share of the output's spectrum at the
-        /// studied frequency's first M harmonics, and one minus the share below half of it.
+        /// Extended FAST total-order indices from the outputs of a FAST design (block i, of n runs,
+        /// studies parameter i): one minus the share of the output's spectrum below half of the
+        /// studied frequency.
         /// </summary>
-        public static (double[] first, double[] total) fast(double[] y, int p)
+        public static double[] fast(double[] y, int p)
         {
             int n = y.Length / p;
             (int studied, _) = fastFrequencies(n, p);
-            double[] first = new double[p], total = new double[p];
+            double[] total = new double[p];
             for (int i = 0; i < p; i++)
             {
                 double[] spectrum = power(y.Skip(i * n).Take(n).ToArray(), (n + 1) / 2 - 1);
                 double v = 2 * spectrum.Skip(1).Sum();
-                double d1 = 0, dt = 0;
-                for (int h = 1; h <= fastHarmonics && h * studied < spectrum.Length; h++)
-                {
-                    d1 += 2 * spectrum[h * studied];
-                }
+                double dt = 0;
                 for (int f = 1; f <= studied / 2 && f < spectrum.Length; f++)
                 {
                     dt += 2 * spectrum[f];
                 }
-                first[i] = v > 0 ? d1 / v : 0;
                 total[i] = v > 0 ? 1 - dt / v : 0;
             }
-            return (first, total);
+            return total;
         }
 
         /// <summary>

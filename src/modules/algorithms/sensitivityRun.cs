@@ -69,17 +69,6 @@ namespace SWATPlusToolbox.modules.algorithms
         }
 
         /// <summary>
-        /// One process: its number (from 1), a clone of the project pointing at its own copy of
-        /// the TxtInOut.
-        /// </summary>
-        public class sensitivityWorker
-        {
-            public int number { get; set; }
-            public project project { get; set; }
-            public string txtInOut { get; set; }
-        }
-
-        /// <summary>
         /// One finished run, as the page's progress shows it: the process (from 1) and its share
         /// done in percent, how long the run took, the runs done and needed (overall and in this
         /// start) and the run's values and output.
@@ -228,13 +217,8 @@ namespace SWATPlusToolbox.modules.algorithms
                 toolboxFunctions.showInfoDialog("There are no parameters to analyse." + Environment.NewLine + "Please, add parameters first", "Cannot Start Sensitivity Analysis", "information", "ok");
                 return;
             }
-            string exeFile = main.availableExes.FirstOrDefault(exe => exe.version_name == main.current_project.exe_version)?.file_name ?? "";
-            if (exeFile == "" || exeFile == "None")
-            {
-                toolboxFunctions.showInfoDialog("No executable version selected. Please select a SWAT+ Version you want to use.", "Error", "error");
-                return;
-            }
-            string exePath = Path.Combine(settings.AppBaseDirectory, "assets", "executables", exeFile);
+            string exePath = autoCalibration.executablePath(main);
+            if (exePath == null) return;
             sens.objective_function ??= "nse";
 
             sensitivityTarget target;
@@ -292,7 +276,7 @@ namespace SWATPlusToolbox.modules.algorithms
                 project prj = main.current_project;
                 bool finished = await Task.Run(() =>
                 {
-                    List<sensitivityWorker> workers = prepareWorkers(prj, scenarioKey, processes);
+                    List<autoCalibration.calibrationWorker> workers = prepareWorkers(prj, scenarioKey, processes);
                     Application.Current.Dispatcher.Invoke(() => main.ui_run_model_progress_master.Progress = 5);
                     return runSamples(workers, design, lower, upper, done, target, exePath, sens.objective_function, txtinoutDir, progressUpdater.updateSensitivityProgress, token);
                 });
@@ -351,17 +335,7 @@ namespace SWATPlusToolbox.modules.algorithms
             }
 
             if (string.IsNullOrEmpty(s.sensitivity_variable) || string.IsNullOrEmpty(s.sensitivity_level) || string.IsNullOrEmpty(s.sensitivity_timestep)) return null;
-            extraction_object variable = new extraction_object
-            {
-                variable = s.sensitivity_variable,
-                friendly_name = s.sensitivity_variable,
-                level = s.sensitivity_level,
-                filename_prefix = extractable[s.sensitivity_variable].levels[s.sensitivity_level],
-                column = extractable[s.sensitivity_variable].column[s.sensitivity_level],
-                object_number = s.object_number,
-                timestep = s.sensitivity_timestep,
-            };
-            variable.full_filename = variable.filename_prefix + instanceDefaults.timesteps[s.sensitivity_timestep] + ".txt";
+            extraction_object variable = timeseriesEvaluation.extractionObject(extractable, s.sensitivity_variable, s.sensitivity_variable, s.sensitivity_level, s.object_number, s.sensitivity_timestep);
             return new sensitivityTarget { name = $"{s.sensitivity_variable} ({s.sensitivity_level} {s.object_number}, {s.sensitivity_timestep})", extraction = variable, timestep = s.sensitivity_timestep };
         }
 
@@ -370,10 +344,10 @@ namespace SWATPlusToolbox.modules.algorithms
         /// spt.data/.tmp/.sensitivity/process_N for each process, with a project clone pointing
         /// at it.
         /// </summary>
-        public static List<sensitivityWorker> prepareWorkers(project prj, string scenarioKey, int processes)
+        public static List<autoCalibration.calibrationWorker> prepareWorkers(project prj, string scenarioKey, int processes)
         {
             return autoCalibration.copyTxtInOut(prj, scenarioKey, ".sensitivity", processes)
-                .Select((copy, w) => new sensitivityWorker { number = w + 1, project = copy.clone, txtInOut = copy.txtInOut }).ToList();
+                .Select((copy, w) => new autoCalibration.calibrationWorker { number = w + 1, project = copy.clone, txtInOut = copy.txtInOut }).ToList();
         }
 
         /// <summary>
@@ -381,7 +355,7 @@ namespace SWATPlusToolbox.modules.algorithms
         /// thread taking rows from one queue, appending each run to its performance report and
         /// handing it to report. Returns false when the token stopped it before every row ran.
         /// </summary>
-        public static bool runSamples(List<sensitivityWorker> workers, double[,] design, double[] lower, double[] upper, HashSet<int> done,
+        public static bool runSamples(List<autoCalibration.calibrationWorker> workers, double[,] design, double[] lower, double[] upper, HashSet<int> done,
             sensitivityTarget target, string exePath, string objective, string txtinoutDir, Action<sensitivityProgress> report, CancellationToken token)
         {
             int rows = design.GetLength(0);
@@ -427,19 +401,11 @@ namespace SWATPlusToolbox.modules.algorithms
         /// observed series, or the series' mean without observations; NaN when the run wrote no
         /// series.
         /// </summary>
-        public static sensitivityRecord evaluate(sensitivityWorker worker, int sample, double[] values, sensitivityTarget target, string exePath, string objective, CancellationToken token)
+        public static sensitivityRecord evaluate(autoCalibration.calibrationWorker worker, int sample, double[] values, sensitivityTarget target, string exePath, string objective, CancellationToken token)
         {
             ObservableCollection<parameter> parameters = worker.project.scenario[worker.project.current_scenario].current_parameters;
-            for (int j = 0; j < parameters.Count; j++)
-            {
-                parameters[j].value = values[j];
-            }
-            toolboxFunctions.writeParameters(worker.project, true, false);
-
-            // the output of the last run is removed, so a failed run is not scored on it
+            autoCalibration.runSet(worker, values, new[] { target.extraction.full_filename }, exePath, token);
             string output = Path.Combine(worker.txtInOut, target.extraction.full_filename);
-            if (File.Exists(output)) File.Delete(output);
-            autoCalibration.runModel(exePath, worker.txtInOut, token);
 
             performanceMetrics metrics = new performanceMetrics { nse = double.NaN, kge = double.NaN, pbias = double.NaN, mse = double.NaN, rmse = double.NaN, mare = double.NaN };
             double value = double.NaN;

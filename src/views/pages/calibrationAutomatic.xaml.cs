@@ -82,7 +82,7 @@ namespace SWATPlusToolbox.views.pages
             config(main).multi_site = multiSite;
             ui_calibration_automatic_observation_selection.IsEnabled = !multiSite;
             ui_auto_grid_weight.Visibility = multiSite ? Visibility.Visible : Visibility.Hidden;
-            showBestScore();
+            bindToGUI.bindAutoCalibrationBestScore(main);
             toolboxFunctions.update_project(main.current_project);
         }
 
@@ -92,7 +92,7 @@ namespace SWATPlusToolbox.views.pages
             if (main == null || ui_objective_function_combo.SelectedItem is not ComboBoxItem item) return;
 
             config(main).objective_function = item.Content.ToString();
-            showBestScore();
+            bindToGUI.bindAutoCalibrationBestScore(main);
             toolboxFunctions.update_project(main.current_project);
             updateCalibrationResumeVisibility();
         }
@@ -114,30 +114,17 @@ namespace SWATPlusToolbox.views.pages
 
         /// <summary>
         /// The algorithm is stored as the item text in lower case, as bindCalibrationAutomaticPage
-        /// matches it. Items 0, 1 and 2 (DDS, DREAM, CALSI) pick the same settings and status tabs;
-        /// only CALSI shows the refined ranges and DREAM hides the iterations bar.
+        /// matches it, and its tabs, columns and iterations bar shown as the binder shows them.
         /// </summary>
         private void changeAlgorithm(object sender, SelectionChangedEventArgs e)
         {
             MainWindow main = openProjectWindow();
             if (main == null || ui_calibration_automatic_method.SelectedItem is not ComboBoxItem item) return;
 
-            autocalibration cfg = config(main);
-            cfg.algorithm = item.Content.ToString().ToLower();
-            int index = ui_calibration_automatic_method.SelectedIndex;
-            uiAlgorithmSettingsTab.SelectedIndex = index;
-            uiAutoStatuses.uiStatusPageTabs.SelectedIndex = index;
-            uiAutoAdjMinimumColumn.Visibility = index == 2 ? Visibility.Visible : Visibility.Collapsed;
-            uiAutoAdjMaximumColumn.Visibility = index == 2 ? Visibility.Visible : Visibility.Collapsed;
-
-            int iterations = index == 0 ? cfg.dds_options?.iterations ?? 0
-                : index == 1 ? cfg.dream_options?.max_repetitions ?? 0
-                : cfg.calsi_options?.iterations ?? 0;
-            uiIterationsProgress.SegmentCount = iterations <= 20 ? iterations : 20;
-            uiIterationsProgress.Maximum = iterations;
+            config(main).algorithm = item.Content.ToString().ToLower();
+            bindToGUI.bindAutoCalibrationAlgorithm(main);
             uiIterationsProgress.Progress = 0;
             uiIterationsProgress.SecondaryProgress = 0;
-            uiIterationsProgress.Visibility = index == 1 ? Visibility.Collapsed : Visibility.Visible;
 
             toolboxFunctions.update_project(main.current_project);
             updateCalibrationResumeVisibility();
@@ -166,67 +153,13 @@ namespace SWATPlusToolbox.views.pages
         }
 
         /// <summary>
-        /// Shows the best objective value of the current objective function (the weighted one in
-        /// multi-site mode) and, for a single site, only that score's column.
-        /// </summary>
-        public void showBestScore()
-        {
-            MainWindow main = openProjectWindow();
-            if (main == null) return;
-            autocalibration cfg = config(main);
-
-            if (cfg.multi_site)
-            {
-                ui_calibration_automatic_best_obj_function_label.Text = $"Best Weigthed Objective FX: {(!double.IsNaN(cfg.best_objective_fx_value) ? cfg.best_objective_fx_value : (object)" - ")}";
-                return;
-            }
-
-            string objective = (cfg.objective_function ?? "").ToLower();
-            switch (objective)
-            {
-                case "nse":
-                    ui_calibration_automatic_best_obj_function_label.Text = $"Best NSE: {(!double.IsNaN(cfg.bestNSE) ? cfg.bestNSE : (object)" - ")}";
-                    break;
-                case "kge":
-                    ui_calibration_automatic_best_obj_function_label.Text = $"Best KGE: {(!double.IsNaN(cfg.bestKGE) ? cfg.bestKGE : (object)" - ")}";
-                    break;
-                case "mse":
-                    ui_calibration_automatic_best_obj_function_label.Text = $"Best Abs. MSE: {(!double.IsNaN(cfg.bestMSE) ? cfg.bestMSE : (object)" - ")}";
-                    break;
-                case "rmse":
-                    ui_calibration_automatic_best_obj_function_label.Text = $"Best Abs. RMSE: {(!double.IsNaN(cfg.bestRMSE) ? cfg.bestRMSE : (object)" - ")}";
-                    break;
-                case "pbias":
-                    ui_calibration_automatic_best_obj_function_label.Text = $"Best Abs. PBias: {(!double.IsNaN(cfg.bestPBIAS) ? cfg.bestPBIAS : (object)" - ")}";
-                    break;
-                case "mare":
-                    ui_calibration_automatic_best_obj_function_label.Text = $"Best MARE: {(!double.IsNaN(cfg.bestMARE) ? cfg.bestMARE : (object)" - ")}";
-                    break;
-                default:
-                    return;
-            }
-            ui_auto_grid_nse.Visibility = objective == "nse" ? Visibility.Visible : Visibility.Hidden;
-            ui_auto_grid_kge.Visibility = objective == "kge" ? Visibility.Visible : Visibility.Hidden;
-            ui_auto_grid_mse.Visibility = objective == "mse" ? Visibility.Visible : Visibility.Hidden;
-            ui_auto_grid_rmse.Visibility = objective == "rmse" ? Visibility.Visible : Visibility.Hidden;
-            ui_auto_grid_pbias.Visibility = objective == "pbias" ? Visibility.Visible : Visibility.Hidden;
-            ui_auto_grid_mare.Visibility = objective == "mare" ? Visibility.Visible : Visibility.Hidden;
-        }
-
-        /// <summary>
         /// Shows the resume button only when a stopped run can be resumed: a resume point exists,
         /// it was saved with the settings as they are now, and no run is going.
         /// </summary>
         public void updateCalibrationResumeVisibility()
         {
             MainWindow main = openProjectWindow();
-            bool resumable = false;
-            if (main != null && !main.is_calibration_auto)
-            {
-                autocalibration cfg = config(main);
-                resumable = cfg.has_resumable_run &&
-                    cfg.resume_settings_hash == toolboxFunctions.ComputeCalibrationSettingsHash(main.current_project, main.current_project.current_scenario);
-            }
+            bool resumable = main != null && !main.is_calibration_auto && autoCalibration.hasResumableRun(main.current_project, main.current_project.current_scenario);
             uiResumeCalibrationButton.Visibility = resumable ? Visibility.Visible : Visibility.Collapsed;
         }
 

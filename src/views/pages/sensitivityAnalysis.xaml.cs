@@ -278,9 +278,7 @@ namespace SWATPlusToolbox.views.pages
 
         /// <summary>
         /// Shows the resume button (and its separator) when no analysis runs and a stopped one of
-        /// the current settings is stored. It also shows the stored sample count, objective
-        /// function and observation, which that depends on and which bindSensitivityAnalysisPage
-        /// leaves out (its observation loop runs before the list is filled).
+        /// the current settings is stored.
         /// </summary>
         public void updateSensitivityResumeVisibility()
         {
@@ -289,22 +287,6 @@ namespace SWATPlusToolbox.views.pages
                 && sensitivityRun.hasResumableRun(main.current_project, main.current_project.current_scenario);
             ui_sensitivity_resume_swat_plus_sensitivity.Visibility = resumable ? Visibility.Visible : Visibility.Collapsed;
             ui_sensitivity_resume_separator.Visibility = resumable ? Visibility.Visible : Visibility.Collapsed;
-            if (main == null) return;
-
-            if (ui_sensitivity_samples_box.Text != sens(main).number_of_samples.ToString())
-            {
-                ui_sensitivity_samples_box.Text = sens(main).number_of_samples.ToString();
-            }
-            string objective = (sens(main).objective_function ?? "nse").ToUpper();
-            ComboBoxItem stored = uiSensitivityObjectiveFunctionSelection.Items.OfType<ComboBoxItem>().FirstOrDefault(i => i.Content.ToString() == objective);
-            if (stored != null && uiSensitivityObjectiveFunctionSelection.SelectedItem != stored)
-            {
-                uiSensitivityObjectiveFunctionSelection.SelectedItem = stored;
-            }
-            if (ui_sensitivity_observation_selection.SelectedItem == null)
-            {
-                ui_sensitivity_observation_selection.SelectedValue = sens(main).observation_selection;
-            }
         }
 
         /// <summary>

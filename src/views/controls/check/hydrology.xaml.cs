@@ -341,12 +341,7 @@ namespace SWATPlusToolbox.views.controls.check
             }
 
             // "re-compute ratios"
-            average.percoToPrecip = average.perc / average.precip;
-            average.seepToPrecip = average.aqu_seep / average.precip;
-            average.totalFlowToPrecip = (average.surq_gen + average.latq + average.aqu_flo_cha) / average.precip;
-            average.etToPrecip = average.et / average.precip;
-            average.baseflowToTotal = average.aqu_flo_cha / (average.surq_gen + average.latq + average.aqu_flo_cha);
-            average.surfaceflowToTotal = average.surq_gen / (average.surq_gen + average.latq + average.aqu_flo_cha);
+            toolboxFunctions.setWaterBalanceRatios(average);
 
             return average;
         }
