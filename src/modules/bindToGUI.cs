@@ -104,10 +104,10 @@ public static class bindToGUI
             if (main.current_project.scenario.ContainsKey(main.current_project.current_scenario))
             {
                 double warmUpEnd;
-                // The progress segments and the warm-up split are set only when the run spans more
-                // than one calendar year. For a run inside a single year, the bars and date
-                // pickers keep their earlier values.
-                if (main.current_project.scenario[main.current_project.current_scenario].run_options.run_date_end.Year - main.current_project.scenario[main.current_project.current_scenario].run_options.run_date_start.Year > 0)
+                // The progress segments and the warm-up split are set only when the end year is not
+                // before the start year. Otherwise the bars and date pickers keep their earlier
+                // values.
+                if (main.current_project.scenario[main.current_project.current_scenario].run_options.run_date_end.Year - main.current_project.scenario[main.current_project.current_scenario].run_options.run_date_start.Year >= 0)
                 {
                     // There is one segment per calendar year, counting both ends. For example, a
                     // run from 2001 to 2010 gives 10 segments.
@@ -716,24 +716,24 @@ public static class bindToGUI
     }
 
     /// <summary>
-    /// Binds the manual calibration page. It is skipped inside the throttle window set by the
-    /// automatic binder, but it never resets that timer itself.
+    /// Binds the manual calibration page. During an automatic run it is skipped inside the
+    /// throttle window set by the automatic binder, but it never resets that timer itself.
     /// </summary>
     public static void bindCalibrationManualPage(bool savePRJ = false)
     {
-        lock (_throttleLock)
-        {
-            if ((DateTime.Now - _lastUpdateTimeAuto) < ThrottleInterval)
-            {
-                return; 
-            }
-        }
         // Only the window lookup is marshalled to the dispatcher. The control updates that follow
         // run on the calling thread, so this method must be entered on the UI thread.
         MainWindow main = System.Windows.Application.Current.Dispatcher.Invoke(() =>
         {
             return (MainWindow)System.Windows.Application.Current.MainWindow;
         });
+        lock (_throttleLock)
+        {
+            if (main.is_calibration_auto && (DateTime.Now - _lastUpdateTimeAuto) < ThrottleInterval)
+            {
+                return; 
+            }
+        }
         
         if (savePRJ)
         {
@@ -764,14 +764,18 @@ public static class bindToGUI
     }
     
     /// <summary>
-    /// Binds the automatic calibration page. A call is accepted at most once every 15 seconds, and
-    /// each accepted call also blocks the manual binder for the same window.
+    /// Binds the automatic calibration page. During an automatic run a call is accepted at most
+    /// once every 15 seconds, and each accepted call also blocks the manual binder for the same window.
     /// </summary>
     public static void bindCalibrationAutomaticPage(bool savePRJ = false)
     {
+        MainWindow main = System.Windows.Application.Current.Dispatcher.Invoke(() =>
+        {
+            return (MainWindow)System.Windows.Application.Current.MainWindow;
+        });
         lock (_throttleLock)
         {
-            if ((DateTime.Now - _lastUpdateTimeAuto) < ThrottleInterval)
+            if (main.is_calibration_auto && (DateTime.Now - _lastUpdateTimeAuto) < ThrottleInterval)
             {
                 return; 
             }
@@ -779,10 +783,6 @@ public static class bindToGUI
             // concurrent callers cannot both pass the check.
             _lastUpdateTimeAuto = DateTime.Now;
         }
-        MainWindow main = System.Windows.Application.Current.Dispatcher.Invoke(() =>
-        {
-            return (MainWindow)System.Windows.Application.Current.MainWindow;
-        });
         
         if (savePRJ)
         {
