@@ -2,6 +2,7 @@ using SWATPlusToolbox.modules.dataStructures;
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace SWATPlusToolbox.modules
@@ -98,8 +99,8 @@ namespace SWATPlusToolbox.modules
                             maximum = 0,
                             change_type = "null",
                             value = 0.0,
-                            absolute_maximum = double.Parse(words[3]),
-                            absolute_minimum = double.Parse(words[2]),
+                            absolute_maximum = double.Parse(words[3], CultureInfo.InvariantCulture),
+                            absolute_minimum = double.Parse(words[2], CultureInfo.InvariantCulture),
                             object_type = words[1],
                             units = units,
                         });
@@ -113,8 +114,8 @@ namespace SWATPlusToolbox.modules
                             maximum = 0,
                             change_type = "null",
                             value = 0.0,
-                            absolute_maximum = double.Parse(words[3]),
-                            absolute_minimum = double.Parse(words[2]),
+                            absolute_maximum = double.Parse(words[3], CultureInfo.InvariantCulture),
+                            absolute_minimum = double.Parse(words[2], CultureInfo.InvariantCulture),
                             object_type = words[1],
                             units = units,
                         });

@@ -1,3 +1,4 @@
+using System.Globalization;
 using SWATPlusToolbox.modules;
 using Xunit;
 
@@ -23,6 +24,11 @@ public class ParametersTests
 
         var cn2 = all.Single(p => p.name == "cn2");
         Assert.Equal(("hru", 35.0, 95.0, ""), (cn2.object_type, cn2.absolute_minimum, cn2.absolute_maximum, cn2.units));
+        // a machine whose decimal separator is a comma reads the file's decimal points all the same
+        CultureInfo machine = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Assert.Equal(95.0, instanceDefaults.all_parameters("all", null).Single(p => p.name == "cn2").absolute_maximum); }
+        finally { CultureInfo.CurrentCulture = machine; }
         Assert.Equal("m/m", all.Single(p => p.name == "slope").units);
         Assert.All(instanceDefaults.all_parameters("HRU|aqu", null), p => Assert.Contains(p.object_type, new[] { "hru", "aqu" }));
     }
