@@ -193,13 +193,13 @@ namespace SWATPlusToolbox.modules
                     if (mainwindow.cancelAutomaticCalibrationToken.IsCancellationRequested)
                     {
                         // If cancellation was requested, the sending process is killed and
-                        // awaited, and the line is not checked for errors.
+                        // awaited on a separate task, and the line is not checked for errors.
                         Process process = sendingProcess as Process;
 
                         if (!process.HasExited)
                         {
                             process.Kill();
-                            process.WaitForExit();
+                            System.Threading.Tasks.Task.Run(() => process.WaitForExit());
                         }
                         return;
                     }
@@ -447,6 +447,7 @@ namespace SWATPlusToolbox.modules
                     int days_in_month = DateTime.DaysInMonth(current_start.Year, current_start.Month);
                     int day_counter = 0;
                     int month_counter = 0;
+                    bool start_reset_done = false;
 
                     for (int i = observed.GetLowerBound(0); i <= observed.GetUpperBound(0); i++)
                     {
@@ -470,7 +471,7 @@ namespace SWATPlusToolbox.modules
                                 current_start = current_start.AddMonths(1);
                                 days_in_month = DateTime.DaysInMonth(current_start.Year, current_start.Month);
                             }
-                            else if ((day_counter == 1 && i == 0) && (pr.scenario[pr.current_scenario].run_options.time_units == "Days" ||
+                            else if ((day_counter == 1 && i == 0 && !start_reset_done) && (pr.scenario[pr.current_scenario].run_options.time_units == "Days" ||
                                                                       pr.scenario[pr.current_scenario].run_options.time_units == "Hours" ||
                                                                       pr.scenario[pr.current_scenario].run_options.time_units == "Minutes") && (pr.scenario[pr.current_scenario].run_options.day_start > 0 || pr.scenario[pr.current_scenario].run_options.yrc_start > 0))
                             {
@@ -479,6 +480,7 @@ namespace SWATPlusToolbox.modules
                                 days_in_month = DateTime.DaysInMonth(current_start.Year, current_start.Month);
                                 i = -1; // reset the observed list indexer to 0
                                 month_counter = 0;
+                                start_reset_done = true;
                             }
                         }
                         else
