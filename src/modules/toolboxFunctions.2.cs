@@ -443,7 +443,7 @@ namespace SWATPlusToolbox.modules
                     string name = kvp.Key;
                     reservoir target = kvp.Value;
 
-                    if (resHyd_stats.TryGetValue(name, out reservoir fromHydrology))
+                    if (resHyd_stats.TryGetValue(target.hyd, out reservoir fromHydrology))
                     {
                         target.yr_op = fromHydrology.yr_op;
                         target.mon_op = fromHydrology.mon_op;
