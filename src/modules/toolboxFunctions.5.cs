@@ -263,7 +263,10 @@ namespace SWATPlusToolbox.modules
             if (Directory.Exists(outFolder))
             {
                 outFolder = pickFolder("Select a new Destination Directory", "Select");
-                outFolder = System.IO.Path.Combine(outFolder, System.IO.Path.GetFileNameWithoutExtension(zipPath) + "-spt");
+                if (!string.IsNullOrEmpty(outFolder))
+                {
+                    outFolder = System.IO.Path.Combine(outFolder, System.IO.Path.GetFileNameWithoutExtension(zipPath) + "-spt");
+                }
             }
 
 
@@ -399,7 +402,7 @@ namespace SWATPlusToolbox.modules
                         tabStripButton.Background = Brushes.Transparent;
                         tabStripButton.BorderThickness = new Thickness(0);
                         tabStripButton.Foreground = Brushes.White;
-                        tabStripButton.Padding = tabStripButton.Tag.ToString() == "Home"
+                        tabStripButton.Padding = tabStripButton.Tag?.ToString() == "Home"
                             ? new Thickness(15, 0, 15, 0)
                             : new Thickness(10, 0, 10, 0);
                         tabStripButton.Margin = new Thickness(5, 0, 0, 0);
