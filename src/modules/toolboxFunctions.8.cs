@@ -89,6 +89,7 @@ namespace SWATPlusToolbox.modules
 
             if (this_window.availableExes.Count == 0) {
                 showInfoDialog("No executable files found. You may need to reinstall the program, but first try restarting", "Error", "error");
+                setSettingsState.enableSettings(true);
                 return 0;
             }
 
@@ -100,6 +101,7 @@ namespace SWATPlusToolbox.modules
                 if (ms(this_window.current_project.exe_version) < verGWF)
                 {
                     showInfoDialog("The current SWAT+ version does not support GW-Flow Module. Please select at least version 61.0.0.", "Executable is not supported!", "information");
+                    setSettingsState.enableSettings(true);
                     return 2;
                 }
             }
@@ -107,6 +109,7 @@ namespace SWATPlusToolbox.modules
             if (this_window.current_project.exe_version == "")
             {
                 showInfoDialog("No executable version selected. Please select a SWAT+ Version you want to use.", "Error", "error");
+                setSettingsState.enableSettings(true);
                 return 2;
             }
 
@@ -124,6 +127,7 @@ namespace SWATPlusToolbox.modules
             if (selected_exe == "" || selected_exe == "None")
             {
                 showInfoDialog($"Executable file not found:{Environment.NewLine}{selected_exe}", "Error", "error");
+                setSettingsState.enableSettings(true);
                 return 3;
             }
 
