@@ -408,6 +408,8 @@ namespace SWATPlusToolbox.modules
                     }
 
                     string parameterFile = toolboxFunctions.pickFile("Parameter File|calibration.cal|All Files|*.*", "Select Parameter Definition File", "Load Parameter File");
+                    if (string.IsNullOrEmpty(parameterFile))
+                        return;
 
                     //failsafe to ensure cal file not cal_parms.df was selected
                     if (Path.GetFileName(parameterFile) == "cal_parms.cal")
@@ -417,9 +419,9 @@ namespace SWATPlusToolbox.modules
                     }
 
                     ObservableCollection<dataStructures.parameter> parameterDefinitions = instanceDefaults.all_parameters("all", mainWindow.isGWFlow);
-                    // The first three lines of the file are treated as header and skipped. Each
-                    // remaining line has to split into at least eleven fields, because index 10 is
-                    // read as the object count and objects start at index 11.
+                    // The first three lines of the file are treated as header and skipped. A
+                    // remaining line that splits into fewer than eleven fields is skipped, because
+                    // index 10 is read as the object count and objects start at index 11.
                     string[] parameters = read_from(parameterFile).Skip(3).ToArray();
                     ObservableCollection<dataStructures.parameter> parameterCollection = new ObservableCollection<dataStructures.parameter>();
 
@@ -427,6 +429,8 @@ namespace SWATPlusToolbox.modules
                     foreach (string parameter in parameters)
                     {
                         string[] lineParts = splitStringBySpace(parameter);
+                        if (lineParts.Length < 11)
+                            continue;
                         //part 1 is adjustment kind; part 2 is par_value; part 3 is conind (must be zero)
                         if (int.Parse(lineParts[3]) > 0)
                         {
