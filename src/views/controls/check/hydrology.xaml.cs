@@ -405,6 +405,8 @@ namespace SWATPlusToolbox.views.controls.check
                         }
                     }
                     currAverage = calculateWeightedAverage(currData);
+                    // A selection with no land use area gives no average, so nothing is drawn.
+                    if (currAverage == null) { return; }
                 }
 
                 // check dark theme toggle
