@@ -672,9 +672,9 @@ namespace SWATPlusToolbox.views.controls.check
                             System.Reflection.PropertyInfo propInfo = item.GetType().GetProperty(propertyName);
                             if (propInfo != null)
                             {
-                                // Empty cells in a row have a null Col value, and ToString on null
-                                // throws here.
-                                selectedHRU = propInfo.GetValue(item).ToString(); // This gives you the value of Col2, Col3, etc.
+                                // Empty cells in a row have a null Col value, which leaves
+                                // selectedHRU null.
+                                selectedHRU = propInfo.GetValue(item)?.ToString(); // This gives you the value of Col2, Col3, etc.
                             }
                         }
                     }
