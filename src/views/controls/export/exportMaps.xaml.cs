@@ -466,7 +466,7 @@ namespace SWATPlusToolbox.views.controls.export
                     // The value is written into the GeoJSON as a number so gdal_rasterize can burn
                     // it. Features with no matching unit get no property and end up as the nodata
                     // value -999.
-                    feature["properties"][export_variable] = double.Parse(propertyValue);
+                    feature["properties"][export_variable] = double.Parse(propertyValue, System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
 
