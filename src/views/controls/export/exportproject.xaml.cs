@@ -56,10 +56,14 @@ namespace SWATPlusToolbox.views.controls.export
                 // The "txt" argument excludes simulation output text files from the archive. A
                 // null base path becomes an empty string, and the archive is named after the
                 // project with the .sptp extension.
-                toolboxFunctions.CreateZip(toolboxFunctions.pickFolder("Select a folder to export the project to", "OK") + "/" + windowReference.current_project.project_name + ".sptp",
+                string exportFolder = toolboxFunctions.pickFolder("Select a folder to export the project to", "OK");
+                if (string.IsNullOrEmpty(exportFolder))
+                {
+                    return; //folder picker cancelled
+                }
+                toolboxFunctions.CreateZip(exportFolder + "/" + windowReference.current_project.project_name + ".sptp",
                     windowReference.current_project.base_path ?? "", "txt");
-                // Success is reported whenever CreateZip returns, including when the folder picker
-                // was cancelled.
+                // Success is reported whenever CreateZip returns.
                 infoDialog information2 = new() { Height = 200, Width = 380 };
                 ObservableCollection<string> textButtons2 = new() { "Ok" };
                 information2.showMessage("Export successful", "Success", "Project exported successfully", textButtons2, "success", true);
