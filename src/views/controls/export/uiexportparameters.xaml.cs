@@ -118,6 +118,16 @@ namespace SWATPlusToolbox.views.controls.export
                     parameterIDLooKUp.Add(name, id);
                 }
 
+                foreach (modules.dataStructures.parameter parameter in windowReference.current_project.scenario[windowReference.current_project.current_scenario].current_parameters)
+                {
+                    if (!parameterIDLooKUp.ContainsKey(parameter.name))
+                    {
+                        toolboxFunctions.showInfoDialog("Parameter '" + parameter.name + "' could not be exported to the selected SQLite Database. Please ensure that the parameter exists in the selected SWAT+ Project Database.",
+                                                        "Parameter Export Failed");
+                        return;
+                    }
+                }
+
                 //Clear calibration_cal table and calibration_cal_elem table
                 sqliteDatabaseFX.sqliteRemoveAllRows(database_path, "calibration_cal");
                 // Both tables are cleared before writing, so a failure part way through leaves
