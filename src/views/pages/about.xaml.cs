@@ -110,8 +110,19 @@ namespace SWATPlusToolbox.views.pages
                 return;
             }
 
-            // Malformed JSON is not caught here and throws out of this handler.
-            serverVersion = JObject.Parse(jsonContent).ToObject<AppVersion>();
+            // Malformed JSON ends the check the same way as a download failure.
+            try
+            {
+                serverVersion = JObject.Parse(jsonContent).ToObject<AppVersion>();
+            }
+            catch (Exception)
+            {
+                if (!isSilentUpdate)
+                {
+                    toolboxFunctions.showInfoDialog("Could not read the update information from the server.", "Update not successful", "information", "ok");
+                }
+                return;
+            }
 
             if (toolboxFunctions.IsVersionMoreRecent(serverVersion.version, currentVersion.version))
             {
