@@ -179,7 +179,7 @@ namespace SWATPlusToolbox.views.pages
                 if (deleteAfter)
                     Directory.Delete(tmpTXTDir ?? "",true);
             }
-            catch(Exception e) { }
+            catch(Exception e) { toolboxFunctions.showInfoDialog(e.Message, "Reference Series Not Updated", "warning", "ok"); }
         }
 
         /// <summary>
@@ -214,12 +214,12 @@ namespace SWATPlusToolbox.views.pages
                         if (instanceDefaults.timesteps[obs.timestep] == "Sub Daily") eo.tsteps = obs.tsteps;
                         Dictionary<DateTime, double> simulated_ts = toolboxFunctions.extract_simulated(eo, main.current_project);
                         Dictionary<DateTime, double> observed_ts = timeseriesEvaluation.extractObserved(main.current_project.base_path, obs.file, obs.timestep);
+                        if (simulated_ts == null) continue;
                         // The series is clipped to the window both series cover. For example,
-                        // simulated 2000-2010 and observed 2003-2012 give 2003-2010. Min and Max
-                        // throw on an empty dictionary, so both series must have at least one date
-                        // by this point; the Any checks below come too late to prevent that.
-                        DateTime laterStartDate = simulated_ts.Keys.Min() > observed_ts.Keys.Min() ? simulated_ts.Keys.Min() : observed_ts.Keys.Min();
-                        DateTime earlierEndDate = simulated_ts.Keys.Max() < observed_ts.Keys.Max() ? simulated_ts.Keys.Max() : observed_ts.Keys.Max();
+                        // simulated 2000-2010 and observed 2003-2012 give 2003-2010. An observed
+                        // series with no dates gives an empty window.
+                        DateTime laterStartDate = simulated_ts.Keys.Min() > observed_ts.Keys.DefaultIfEmpty(DateTime.MaxValue).Min() ? simulated_ts.Keys.Min() : observed_ts.Keys.DefaultIfEmpty(DateTime.MaxValue).Min();
+                        DateTime earlierEndDate = simulated_ts.Keys.Max() < observed_ts.Keys.DefaultIfEmpty(DateTime.MinValue).Max() ? simulated_ts.Keys.Max() : observed_ts.Keys.DefaultIfEmpty(DateTime.MinValue).Max();
                         // Each average uses the whole series, not the clipped window, so the bars
                         // can differ from the average of the plotted points. An empty series
                         // leaves the average as NaN.
@@ -335,8 +335,8 @@ namespace SWATPlusToolbox.views.pages
                                 infoInstance.ShowDialog();
                                 return;
                             }
-                            DateTime laterStartDate = simulated_ts.Keys.Min() > observed_ts.Keys.Min() ? simulated_ts.Keys.Min() : observed_ts.Keys.Min();
-                            DateTime earlierEndDate = simulated_ts.Keys.Max() < observed_ts.Keys.Max() ? simulated_ts.Keys.Max() : observed_ts.Keys.Max();
+                            DateTime laterStartDate = simulated_ts.Keys.Min() > observed_ts.Keys.DefaultIfEmpty(DateTime.MaxValue).Min() ? simulated_ts.Keys.Min() : observed_ts.Keys.DefaultIfEmpty(DateTime.MaxValue).Min();
+                            DateTime earlierEndDate = simulated_ts.Keys.Max() < observed_ts.Keys.DefaultIfEmpty(DateTime.MinValue).Max() ? simulated_ts.Keys.Max() : observed_ts.Keys.DefaultIfEmpty(DateTime.MinValue).Max();
                             double average_simulated = double.NaN;
                             if (simulated_ts.Any())
                             {
