@@ -51,8 +51,8 @@ namespace SWATPlusToolbox.views.pages
 
         /// <summary>
         /// Ordering matters here: InitializeComponent must run before the grid is touched, and the
-        /// grid is first bound to the empty collection, then the property is replaced with the
-        /// window's list, which raises PropertyChanged.
+        /// property is first replaced with the window's list, which raises PropertyChanged, then
+        /// the grid is bound to that list.
         /// </summary>
         public home()
         {
@@ -67,8 +67,8 @@ namespace SWATPlusToolbox.views.pages
             // Assumes the main window is already a MainWindow when this page is built; the cast
             // throws otherwise.
             MainWindow window = (MainWindow)System.Windows.Application.Current.MainWindow;
-            ui_home_recent_listdatagrid.ItemsSource = recentProjects;
             recentProjects = window.recent_projects;
+            ui_home_recent_listdatagrid.ItemsSource = recentProjects;
             // The backup timer starts with the page, so each home instance runs its own
             // five-minute backup cycle.
             startBackupDaemon();
@@ -451,7 +451,7 @@ namespace SWATPlusToolbox.views.pages
                         }
 
                         // Newest backup first, so index 0 in the picker is the latest file.
-                        List<FileInfo> files = new List<FileInfo>(Directory.GetFiles(backupsDirectory, "*.sptb")
+                        List<FileInfo> files = new List<FileInfo>(Directory.GetFiles(backupsDirectory, Path.GetFileNameWithoutExtension(sptFilePath) + "_backup_*.sptb")
                             .Select(f => new FileInfo(f))
                             .OrderByDescending(f => f.CreationTime)
                             .ToList());
@@ -490,6 +490,12 @@ namespace SWATPlusToolbox.views.pages
                         if (selectedIndex > -1)
                         {
                             newProject = toolboxFunctions.readProject(files[selectedIndex].FullName);
+                            if (newProject == null)
+                            {
+                                selectedIndex = -1;
+                                window.uiHome.uiLoadingIndicator.Visibility = Visibility.Hidden;
+                                return false;
+                            }
                             // The restored project's paths are pointed back at the original
                             // folder, since the backup file lives in the backups subfolder; e.g.
                             // project "alpha" gets project_path ".\alpha.spt".
