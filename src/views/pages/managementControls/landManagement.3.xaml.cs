@@ -312,7 +312,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
                 uiDTLConditions.SelectedIndex = -1;
                 // Only an action row opens the action editor. Other item types leave the form
                 // untouched.
-                if (uiDTLActions.SelectedItem.GetType() == typeof(action))
+                if (uiDTLActions.SelectedItem?.GetType() == typeof(action))
                 {
                     action selectedAction = (action)uiDTLActions.SelectedItem;
 
@@ -430,6 +430,10 @@ namespace SWATPlusToolbox.views.pages.managementControls
 
                 // get the selected condition
                 condition selectedCondition = (condition)uiDTLConditions.SelectedItem;
+                if (selectedCondition == null)
+                {
+                    return;
+                }
 
                 // prepare ui for update condition
                 uiSaveConditionButton.Content = "Update";
