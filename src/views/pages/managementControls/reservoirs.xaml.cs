@@ -235,6 +235,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
                 uiFp.Items.Clear(); ;
                 actionGrid.Visibility = Visibility.Collapsed;
                 uiCondVar.SelectedIndex = -1;
+                conditionSelectedIndex = -1;
                 uiCondObj.Items.Clear();
                 uiCondObjNum.Text = "";
                 uiCondLimVar.SelectedIndex = -1;
@@ -1380,6 +1381,10 @@ namespace SWATPlusToolbox.views.pages.managementControls
                 uiLandManagementGeneralEditorSection.SelectedIndex = 1;
                 actionGrid.Visibility = Visibility.Collapsed;
                 condition selectedCondition = (condition)uiDTLConditions.SelectedItem as condition;
+                if (selectedCondition == null)
+                {
+                    return;
+                }
                 uiSaveConditionButton.Content = "Update";
                 conditionGrid.Visibility = Visibility.Visible;
                 for (int ivar = 0; ivar < uiCondVar.Items.Count; ivar++)
@@ -1499,7 +1504,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
             {
                 MainWindow mw = (MainWindow)Application.Current.MainWindow;
                 uiDTLConditions.SelectedIndex = -1;
-                if (uiDTLActions.SelectedItem.GetType() == typeof(action))
+                if (uiDTLActions.SelectedItem?.GetType() == typeof(action))
                 {
 
                     action currentAction = (action)uiDTLActions.SelectedItem;
@@ -1823,6 +1828,11 @@ namespace SWATPlusToolbox.views.pages.managementControls
                     return;
                 }
                 reservoir selectedReservoirObj = mw.reservoirs[selectedReservoir];
+                if (uiResName.Text != selectedReservoir && mw.reservoirs.ContainsKey(uiResName.Text))
+                {
+                    toolboxFunctions.showInfoDialog("A reservoir named '" + uiResName.Text + "' already exists!", "Reservoir Already Exists");
+                    return;
+                }
                 reservoirSelectionChanged(sender, e);
                 selectedReservoirObj.name = uiResName.Text;
                 // Parse throws on invalid text. Save is only enabled after
