@@ -372,9 +372,8 @@ namespace SWATPlusToolbox.views.pages
 
             //check if name is already taken
             ObservableCollection<string> scenario_names = new ObservableCollection<string>(main.current_project.scenario.Keys);
-            // The check uses the trimmed text, but the key added further down uses the untrimmed
-            // text. " A" passes here as "A" and is then stored as " A", so two keys can differ
-            // only by surrounding spaces. The comparison is also case-sensitive, so "Run1" and
+            // The check uses the trimmed text, and the key added further down uses the same
+            // trimmed text. The comparison is also case-sensitive, so "Run1" and
             // "run1" can both exist.
             if (scenario_names.Contains(ui_scenario_create_new_name.Text.Trim()))
             {
@@ -454,7 +453,7 @@ namespace SWATPlusToolbox.views.pages
             });
 
             //init a default scenario
-            dataStructures.scenario_properties testScenario = toolboxFunctions.init_scenario(ui_scenario_create_new_name.Text, Path.GetFullPath(descPath), ui_scenario_parent_directory.Text.Trim(), ui_scenario_create_txtinout_name.Text.Trim());
+            dataStructures.scenario_properties testScenario = toolboxFunctions.init_scenario(ui_scenario_create_new_name.Text.Trim(), Path.GetFullPath(descPath), ui_scenario_parent_directory.Text.Trim(), ui_scenario_create_txtinout_name.Text.Trim());
 
             //if the scenario is not default, clone the source scenario
             if (source_scenario_key.ToLower() != "default")
@@ -469,7 +468,7 @@ namespace SWATPlusToolbox.views.pages
                 testScenario.scenario_name = ui_scenario_create_new_name.Text.Trim() ?? "";
             }
             //add the default scenario to the current project
-            main.current_project.scenario.Add(ui_scenario_create_new_name.Text, testScenario);
+            main.current_project.scenario.Add(ui_scenario_create_new_name.Text.Trim(), testScenario);
 
             //reset the text boxes
             ui_scenario_create_new_name.Text = "";
@@ -545,9 +544,13 @@ namespace SWATPlusToolbox.views.pages
             // Get access to the MainWindow
             MainWindow main = ((MainWindow)Application.Current.MainWindow);
             // This handler fires on DropDownClosed even when nothing is selected. In that case
-            // feSource is null and reading Tag throws.
+            // feSource is null and the handler returns without changes.
             var comboBox = sender as ComboBox;
             FrameworkElement feSource = comboBox.SelectedItem as ComboBoxItem;
+            if (feSource == null)
+            {
+                return;
+            }
             var selectItemTag = feSource.Tag.ToString();
             // Split the selectItemTag into timeInterval and timeUnits
             int timeInterval = int.Parse(toolboxFunctions.splitStringBySpace(selectItemTag)[0]);
@@ -653,6 +656,11 @@ namespace SWATPlusToolbox.views.pages
         {
             // Get access to the MainWindow
             MainWindow main = ((MainWindow)Application.Current.MainWindow);
+            // The list also closes with nothing selected; the current scenario then stays.
+            if (ui_selected_scenario.SelectedItem == null)
+            {
+                return;
+            }
             //Get the selected value in the combobox
             main.current_project.current_scenario = (string)ui_selected_scenario.SelectedItem;
             //set the txtinout path
