@@ -270,6 +270,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
                 // clean new condition now
 
                 uiCondVar.SelectedIndex = -1;
+                conditionSelectedIndex = -1;
                 uiCondObj.Items.Clear();
                 uiCondObjNum.Text = "";
                 uiCondLimVar.SelectedIndex = -1;
