@@ -708,6 +708,10 @@ namespace SWATPlusToolbox.modules
 
                     // unzip the sptp file
                     dstDirectory = Unzip(passed_file, dstDirectory);
+                    if (string.IsNullOrEmpty(dstDirectory))
+                    {
+                        return null;
+                    }
 
                     FileAttributes attributes = File.GetAttributes(dstDirectory);
                     attributes |= FileAttributes.System;
