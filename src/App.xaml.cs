@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Windows.Threading;
@@ -13,6 +14,11 @@ namespace SWATPlusToolbox
     {
         protected override void OnStartup(StartupEventArgs e)
         {
+            // The model's files always write decimals with a point, so numbers are read and
+            // written with the invariant number format whatever the machine's regional settings.
+            CultureInfo culture = (CultureInfo)CultureInfo.CurrentCulture.Clone();
+            culture.NumberFormat = CultureInfo.InvariantCulture.NumberFormat;
+            CultureInfo.DefaultThreadCurrentCulture = culture;
             base.OnStartup(e);
             if (e.Args.Length > 0)
             {
