@@ -540,12 +540,12 @@ namespace SWATPlusToolbox.modules
         /// Chooses the weather label from whether weather-sta.cli in the current scenario has
         /// entries.
         /// </summary>
-        public static string getWeatherMethod(dataStructures.project prJECT)
+        public static string getWeatherMethod(dataStructures.project currentProject)
         {
             string weatherGenMethod = "";
             // More than two lines means the station file has entries past its title and header; a
             // missing file reads as empty and gives "Simulated".
-            if (read_from(prJECT.base_path + "\\" + prJECT.scenario[prJECT.current_scenario].scenario_txtinout + "/weather-sta.cli").Length > 2) // if not empty
+            if (read_from(currentProject.base_path + "\\" + currentProject.scenario[currentProject.current_scenario].scenario_txtinout + "/weather-sta.cli").Length > 2) // if not empty
             {
                 weatherGenMethod = "Observed";
             }
@@ -558,9 +558,9 @@ namespace SWATPlusToolbox.modules
         }
 
         /// <summary>
-        /// prJECT is not read; the counts always come from the project open in MainWindow.
+        /// currentProject is not read; the counts always come from the project open in MainWindow.
         /// </summary>
-        public static SWATPlusToolbox.modules.dataStructures.model_overview_data getModelCountData(SWATPlusToolbox.modules.dataStructures.project prJECT)
+        public static SWATPlusToolbox.modules.dataStructures.model_overview_data getModelCountData(SWATPlusToolbox.modules.dataStructures.project currentProject)
         {
             SWATPlusToolbox.modules.dataStructures.model_overview_data modelOverview = new SWATPlusToolbox.modules.dataStructures.model_overview_data();
             Application.Current.Dispatcher.Invoke(() =>

@@ -16,7 +16,7 @@ namespace SWATPlusToolbox.views.controls.export
         /// <summary>
         /// Maps parameter name to its id in cal_parms_cal; rebuilt on every export.
         /// </summary>
-        public Dictionary<string, string> parameterIDLooKUp = [];
+        public Dictionary<string, string> parameterIDLookUp = [];
         string file_name = "";
         public uiExportParameters()
         {
@@ -107,7 +107,7 @@ namespace SWATPlusToolbox.views.controls.export
                 }
 
                 ObservableCollection<string> cal_parm_cal = sqliteDatabaseFX.sqliteReadTable(database_path, "cal_parms_cal");
-                parameterIDLooKUp.Clear();
+                parameterIDLookUp.Clear();
                 foreach (string row in cal_parm_cal)
                 {
                     // Each row is split on commas, with the id in column 0 and the name in column
@@ -115,12 +115,12 @@ namespace SWATPlusToolbox.views.controls.export
                     string[] columns = row.Split(',');
                     string id = columns[0];
                     string name = columns[1];
-                    parameterIDLooKUp.Add(name, id);
+                    parameterIDLookUp.Add(name, id);
                 }
 
                 foreach (modules.dataStructures.parameter parameter in windowReference.current_project.scenario[windowReference.current_project.current_scenario].current_parameters)
                 {
-                    if (!parameterIDLooKUp.ContainsKey(parameter.name))
+                    if (!parameterIDLookUp.ContainsKey(parameter.name))
                     {
                         toolboxFunctions.showInfoDialog("Parameter '" + parameter.name + "' could not be exported to the selected SQLite Database. Please ensure that the parameter exists in the selected SWAT+ Project Database.",
                                                         "Parameter Export Failed");
@@ -149,7 +149,7 @@ namespace SWATPlusToolbox.views.controls.export
                         sqliteDatabaseFX.sqliteAddRow(database_path, "calibration_cal", new ObservableCollection<string>
                         {
                             parameter.id.ToString(),
-                            parameterIDLooKUp[parameter.name],
+                            parameterIDLookUp[parameter.name],
                             getChangetype(parameter.change_type),
                             parameter.value.ToString(),
                             "0","0","0","0","0","0"

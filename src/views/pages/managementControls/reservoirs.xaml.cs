@@ -1380,7 +1380,7 @@ namespace SWATPlusToolbox.views.pages.managementControls
                 uiDTLActions.SelectedIndex = -1;
                 uiLandManagementGeneralEditorSection.SelectedIndex = 1;
                 actionGrid.Visibility = Visibility.Collapsed;
-                condition selectedCondition = (condition)uiDTLConditions.SelectedItem as condition;
+                condition selectedCondition = (condition)uiDTLConditions.SelectedItem;
                 if (selectedCondition == null)
                 {
                     return;
