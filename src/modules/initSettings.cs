@@ -207,8 +207,8 @@ namespace SWATPlusToolbox.modules
                     // setting up the object
                     dataStructures.parameter par = new dataStructures.parameter();
                     par.name = parameter[1];
-                    // double.Parse uses the current culture. A file written with '.' decimals will
-                    // fail or misread under locales that use ',' as the decimal separator.
+                    // double.Parse uses the current culture, whose number format the start sets to
+                    // the invariant one, so '.' decimals read the same under every locale.
                     par.minimum = double.Parse(parameter[2]);
                     par.maximum = double.Parse(parameter[3]);
                     par.absolute_minimum = double.Parse(parameter[4]);

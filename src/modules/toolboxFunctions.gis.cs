@@ -196,7 +196,8 @@ namespace SWATPlusToolbox.modules
             shpPaths.Add(channel_outlets_shapefile);
             shpPaths.Add(channel_outlets_json);
 
-            foreach (var f in shpPaths)
+            // The TxtInOut path is relative to the project folder, so each path is made full first.
+            foreach (var f in shpPaths.Select(p => Path.GetFullPath(prjObj.base_path + "\\" + p)))
             {
                 if (File.Exists(f))
                 {
@@ -566,7 +567,7 @@ namespace SWATPlusToolbox.modules
                                 {
                                     // No QGIS project file found
                                     showInfoDialog("Could not find a QGIS project file" + Environment.NewLine + "associated with this database", "Error preparing project!", "warning");
-
+                                    return new dataStructures.project();
                                 }
 
                                 dataStructures.project existingPrjObj = readProject(previousProject);
@@ -580,7 +581,10 @@ namespace SWATPlusToolbox.modules
                                 // Copy the GIS Files to their new locations keeping the structure in the QGIS project file!
                                 List<string> gisFiles = getGisFileList(propJsonLoc, passed_file);
 
-                                copyGISFiles(gisFiles, src, dstDirectory, existingPrjObj.project_name);
+                                if (!copyGISFiles(gisFiles, src, dstDirectory, existingPrjObj.project_name))
+                                {
+                                    return new dataStructures.project();
+                                }
 
                                 //update txtinout
                                 string src_txtInOut = Path.Combine(src, "Scenarios", "Default", "TxtInOut");
@@ -615,6 +619,13 @@ namespace SWATPlusToolbox.modules
                     // Recieve directory path
                     dstProjectPath = toolboxFunctions.pickFolder("Set Project Parent Directory", "OK");
 
+                    // An empty path means the folder dialog was cancelled. This returns before the
+                    // database records a project path.
+                    if (dstProjectPath == "")
+                    {
+                        return new dataStructures.project();
+                    }
+
                     projectName = Path.GetFileNameWithoutExtension(passed_file);
 
                     // Record remote project interaction
@@ -628,13 +639,6 @@ namespace SWATPlusToolbox.modules
                         sqliteDatabaseFX.sqliteModifyRow(passed_file, configName, "remotePRJ", "1", Path.Combine(dstProjectPath, projectName + "-spt", projectName + ".spt"), "id", false);
                     }
 
-                    // An empty path means the folder dialog was cancelled.
-                    if (dstProjectPath == "")
-                    {
-                        return new dataStructures.project();
-                    }
-
-
                     if (Directory.Exists(dstProjectPath + "/" + projectName + "-spt"))
                     {
                         var overwriteOption = toolboxFunctions.showInfoDialog($"Overwite Project at{Environment.NewLine}'{dstProjectPath}/{projectName}-spt'?", "Overwrite Project?", "question", "yesno");
@@ -646,9 +650,11 @@ namespace SWATPlusToolbox.modules
                     }
 
 
-                    // Its result is not checked. If the .qgs is missing, the database edits below
-                    // target a database that was not copied.
-                    project_from_sqlite(passed_file, projectName, dstProjectPath);
+                    // A missing .qgs or an aborted copy stops here, before the database edits below.
+                    if (!project_from_sqlite(passed_file, projectName, dstProjectPath))
+                    {
+                        return new dataStructures.project();
+                    }
 
 
                     // Update gis.data SQLITE to point to the correct scenario directory

@@ -64,17 +64,6 @@ namespace SWATPlusToolbox.modules
                     return;
                 }
 
-                // This scaling applies only when the target path ends with
-                // "reference-sens-ts.txt". The values are changed in place in the returned
-                // dictionary as well as in the file.
-                if (save_path_ != null && save_path_.EndsWith("reference-sens-ts.txt"))
-                {
-                    foreach (var key in extracted_ts.Keys)
-                    {
-                        extracted_ts[key] *= 1.75;
-                    }
-                }
-
                 var csv_content = "Date,Value" + Environment.NewLine;
                 foreach (var one_date in extracted_ts.Keys)
                 {
@@ -259,8 +248,8 @@ namespace SWATPlusToolbox.modules
         {
 
             // An existing destination is never extracted into. The user picks a parent folder, and
-            // "<zip name>-spt" is created inside it.
-            if (Directory.Exists(outFolder))
+            // "<zip name>-spt" is created inside it, and is asked again while that folder exists.
+            while (Directory.Exists(outFolder))
             {
                 outFolder = pickFolder("Select a new Destination Directory", "Select");
                 if (!string.IsNullOrEmpty(outFolder))
@@ -330,6 +319,11 @@ namespace SWATPlusToolbox.modules
 
             foreach (var file in Directory.GetFiles(folderToZip, "*.*", SearchOption.AllDirectories))
             {
+                // An archive written inside the zipped folder is not added to itself.
+                if (System.IO.Path.GetFullPath(file) == System.IO.Path.GetFullPath(outPath))
+                {
+                    continue;
+                }
 
                 // Matching is on the final extension only and ignores case, so "txt" excludes
                 // ".TXT" files but not ".txt.bak". Passing null keeps every extension.

@@ -42,6 +42,12 @@ public class ProjectFilesTests
         var files = Directory.GetFiles(restored, "*", SearchOption.AllDirectories).Select(f => Path.GetRelativePath(restored, f)).OrderBy(f => f);
         Assert.Equal(new[] { "p.spt", Path.Combine("scenarios", "file.cio") }, files);
         Assert.Equal("cio", File.ReadAllText(Path.Combine(restored, "scenarios", "file.cio")));
+
+        // Saved inside the project folder, the archive leaves itself out.
+        toolboxFunctions.CreateZip(Path.Combine(project, "p.sptp"), project);
+        string again = Path.Combine(TestFiles.newFolder(), "p-spt");
+        toolboxFunctions.Unzip(Path.Combine(project, "p.sptp"), again);
+        Assert.Equal(2, Directory.GetFiles(again, "*", SearchOption.AllDirectories).Length);
     }
 
     [Fact]

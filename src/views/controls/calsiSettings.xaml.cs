@@ -106,7 +106,7 @@ namespace SWATPlusToolbox.views.controls
             MainWindow app = Application.Current.Dispatcher.Invoke(() => (MainWindow)Application.Current.MainWindow);
             if (app.current_project.project_name == null) return;
 
-            // Parsed with the current culture, so the decimal separator follows the user's locale.
+            // Parsed with the current culture, whose number format the start makes invariant.
             if (double.TryParse(this.rangeExpansionFactor.Text, out double value))
             {
                 app.current_project.scenario[app.current_project.current_scenario].auto_cal_config.calsi_options.rangeExpansionFactor = value;

@@ -56,8 +56,8 @@ namespace SWATPlusToolbox.views.controls
             MainWindow main_dll = System.Windows.Application.Current.Dispatcher.Invoke((Func<MainWindow>)(() => (MainWindow)System.Windows.Application.Current.MainWindow));
             double temporaryHolder;
 
-            // Double.TryParse uses the current culture, so the decimal separator accepted here
-            // follows the user's regional settings.
+            // Double.TryParse uses the current culture, whose number format the start makes
+            // invariant, so the decimal separator accepted here is a point.
             if (Double.TryParse(nCR.Text, out temporaryHolder))
             {
                 main_dll.current_project.scenario[main_dll.current_project.current_scenario].auto_cal_config.dream_options.nCr = temporaryHolder;

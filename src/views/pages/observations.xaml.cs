@@ -432,7 +432,7 @@ namespace SWATPlusToolbox.views.pages
                     for (int i = 1; i < observationFileData.Length; i++)
                     {
                         // Index 1 is the value column. A data row with no comma throws here, and
-                        // the empty catch below lets the add go on as if the file had passed.
+                        // the catch below stops the add.
                         if (String.IsNullOrEmpty(observationFileData[i].Split(",")[1]))
                         {
                             showInfoDialog("The observation file has one or more empty values, please replace them with -99 or -999", "Empty records found in observation file", "information");
@@ -444,7 +444,10 @@ namespace SWATPlusToolbox.views.pages
                 }
                 catch (Exception ex)
                 {
-
+                    showInfoDialog("The observation file could not be read: " + ex.Message, "Invalid observation file", "information");
+                    update_obs_info();
+                    check_button_can_add();
+                    return;
                 }
 
                 // These reads assume check_button_can_add kept the button disabled until variable,

@@ -330,7 +330,7 @@ namespace SWATPlusToolbox.views.controls.export {
                     table = section.AddTable();
                     table.ResetCells(total_parameters, number_of_columns);
 
-                    // Widths are set for the both-flags layout and for the manual-only layout.
+                    // Widths are set for the both-flags layout and for the one-flag layout.
                     for (int i = 0; i < total_parameters; i++) {
                         if (manualCal && autoCal) {
                             table[i, 0].Width = 25;
@@ -341,15 +341,13 @@ namespace SWATPlusToolbox.views.controls.export {
                             table[i, 5].Width = 144;
                         }
                         else if (manualCal || autoCal) {
-                            if (manualCal) {
-                                table[i, 0].Width = 25;
-                                table[i, 1].Width = 70;
-                                table[i, 2].Width = 50;
-                                table[i, 3].Width = 80;
-                                table[i, 4].Width = 55;
-                                table[i, 5].Width = 55;
-                                table[i, 6].Width = 170;
-                            }
+                            table[i, 0].Width = 25;
+                            table[i, 1].Width = 70;
+                            table[i, 2].Width = 50;
+                            table[i, 3].Width = 80;
+                            table[i, 4].Width = 55;
+                            table[i, 5].Width = 55;
+                            table[i, 6].Width = 170;
                         }
                     }
 
@@ -465,38 +463,34 @@ namespace SWATPlusToolbox.views.controls.export {
                             paragraph.ParagraphFormat.BeforeSpacing = 0;
                             paragraph.ParagraphFormat.AfterSpacing = 0;
                             paragraph.ParagraphFormat.HorizontalAlignment = Syncfusion.DocIO.DLS.HorizontalAlignment.Right;
-                            // Under both flags, "Fit Value Auto" shows par_obj.value and "Fit
-                            // Value Manual" shows best_cal_parameter, each with four decimals.
-                            paragraph.AppendText("" + par_obj.value.ToString("F4"));
+                            // Under both flags, "Fit Value Auto" shows best_cal_parameter and "Fit
+                            // Value Manual" shows par_obj.value, each with four decimals.
+                            paragraph.AppendText("" + par_obj.best_cal_parameter.ToString("F4"));
 
                             paragraph = table[i, 5].AddParagraph();
                             paragraph.ParagraphFormat.BeforeSpacing = 0;
                             paragraph.ParagraphFormat.AfterSpacing = 0;
                             paragraph.ParagraphFormat.HorizontalAlignment = Syncfusion.DocIO.DLS.HorizontalAlignment.Right;
-                            paragraph.AppendText("" + par_obj.best_cal_parameter.ToString("F4"));
+                            paragraph.AppendText("" + par_obj.value.ToString("F4"));
                         }
                         else if (manualCal || autoCal) {
-                            // In the one-flag layout the data cells are filled only when manualCal
-                            // is set.
-                            if (manualCal) {
-                                paragraph = table[i, 4].AddParagraph();
-                                paragraph.ParagraphFormat.BeforeSpacing = 0;
-                                paragraph.ParagraphFormat.AfterSpacing = 0;
-                                paragraph.ParagraphFormat.HorizontalAlignment = Syncfusion.DocIO.DLS.HorizontalAlignment.Right;
-                                paragraph.AppendText("" + par_obj.minimum);
+                            paragraph = table[i, 4].AddParagraph();
+                            paragraph.ParagraphFormat.BeforeSpacing = 0;
+                            paragraph.ParagraphFormat.AfterSpacing = 0;
+                            paragraph.ParagraphFormat.HorizontalAlignment = Syncfusion.DocIO.DLS.HorizontalAlignment.Right;
+                            paragraph.AppendText("" + par_obj.minimum);
 
-                                paragraph = table[i, 5].AddParagraph();
-                                paragraph.ParagraphFormat.BeforeSpacing = 0;
-                                paragraph.ParagraphFormat.AfterSpacing = 0;
-                                paragraph.ParagraphFormat.HorizontalAlignment = Syncfusion.DocIO.DLS.HorizontalAlignment.Right;
-                                paragraph.AppendText("" + par_obj.maximum);
+                            paragraph = table[i, 5].AddParagraph();
+                            paragraph.ParagraphFormat.BeforeSpacing = 0;
+                            paragraph.ParagraphFormat.AfterSpacing = 0;
+                            paragraph.ParagraphFormat.HorizontalAlignment = Syncfusion.DocIO.DLS.HorizontalAlignment.Right;
+                            paragraph.AppendText("" + par_obj.maximum);
 
-                                paragraph = table[i, 6].AddParagraph();
-                                paragraph.ParagraphFormat.BeforeSpacing = 0;
-                                paragraph.ParagraphFormat.AfterSpacing = 0;
-                                paragraph.ParagraphFormat.HorizontalAlignment = Syncfusion.DocIO.DLS.HorizontalAlignment.Right;
-                                paragraph.AppendText("" + (manualCal == true ? par_obj.value.ToString("F4") : par_obj.best_cal_parameter.ToString("F4")));
-                            }
+                            paragraph = table[i, 6].AddParagraph();
+                            paragraph.ParagraphFormat.BeforeSpacing = 0;
+                            paragraph.ParagraphFormat.AfterSpacing = 0;
+                            paragraph.ParagraphFormat.HorizontalAlignment = Syncfusion.DocIO.DLS.HorizontalAlignment.Right;
+                            paragraph.AppendText("" + (manualCal == true ? par_obj.value.ToString("F4") : par_obj.best_cal_parameter.ToString("F4")));
                         }
                     }
 

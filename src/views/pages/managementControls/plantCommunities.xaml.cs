@@ -448,8 +448,8 @@ namespace SWATPlusToolbox.views.pages.managementControls
                 // list order.
                 mainWindow.plantCommunities[selectedName].plants.RemoveAt(selectedPlanIndex);
                 var selectedPlantCommunity = mainWindow.plantCommunities[selectedName];
-                // Reassigned so the grid reflects the removal.
-                uiPlantCommunitiesGrid.ItemsSource = mainWindow.plantCommunities[selectedName].plants;
+                // Rebinds the grid and the count labels, so both reflect the removal.
+                plantCommunitySelectionChanged(this, EventArgs.Empty);
                 showLandingView();
             });
         }
